@@ -1,0 +1,13 @@
+using System;
+using System.Web.UI;
+
+namespace Soldato.Nemesis.Events.WebCore.Pages.Admin {
+    public partial class UserDetail : System.Web.UI.Page {
+
+        /// <summary>
+        /// The page is driven entirely by its EntityDataSource in the markup.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e) {
+        }
+    }
+}
