@@ -1,0 +1,22 @@
+<%@ Page Title="Úprava stránky" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Sewen.PageEdit" %>
+<asp:Content ContentPlaceHolderID="MainCPH" runat="server">
+    <h1>Úprava stránky</h1>
+    <asp:FormView ID="PageFormView" runat="server" DataSourceID="PageObjectDataSource" DefaultMode="Edit" RenderOuterTable="false" OnItemUpdated="PageFormView_ItemUpdated">
+        <EditItemTemplate>
+            <p>Název:<br /><asp:TextBox ID="TitleTextBox" runat="server" Text='<%# Bind("Title") %>' Columns="80" />
+                <asp:RequiredFieldValidator runat="server" ControlToValidate="TitleTextBox" Text="Zadejte název stránky." /></p>
+            <p>Text:<br /><asp:TextBox ID="BodyTextBox" runat="server" Text='<%# Bind("Body") %>' TextMode="MultiLine" Rows="20" Columns="80" />
+                <asp:RequiredFieldValidator runat="server" ControlToValidate="BodyTextBox" Text="Zadejte text stránky." /></p>
+            <p>Komentář ke změně:<br /><asp:TextBox ID="CommentTextBox" runat="server" Text='<%# Bind("Comment") %>' Columns="80" /></p>
+            <p><asp:Button runat="server" CommandName="Update" Text="Uložit" /></p>
+        </EditItemTemplate>
+        <EmptyDataTemplate>
+            <p>Požadovaná stránka neexistuje.</p>
+        </EmptyDataTemplate>
+    </asp:FormView>
+    <asp:ObjectDataSource ID="PageObjectDataSource" runat="server" TypeName="Soldato.Sewen.PageStoreManager" DataObjectTypeName="Soldato.Sewen.SewenPage" SelectMethod="LoadPage" UpdateMethod="SavePage">
+        <SelectParameters>
+            <asp:RouteParameter Name="name" RouteKey="slug" />
+        </SelectParameters>
+    </asp:ObjectDataSource>
+</asp:Content>

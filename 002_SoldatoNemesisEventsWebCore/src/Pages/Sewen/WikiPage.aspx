@@ -1,0 +1,25 @@
+<%@ Page Title="Wiki" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Sewen.WikiPage" %>
+<%@ Register TagPrefix="nec" Namespace="Soldato.Nemesis.Events.WebCore.Controls" Assembly="Soldato.Nemesis.Events.WebCore" %>
+<asp:Content ContentPlaceHolderID="MainCPH" runat="server">
+    <asp:FormView ID="PageFormView" runat="server" DataSourceID="PageObjectDataSource" RenderOuterTable="false">
+        <ItemTemplate>
+            <h1><asp:Literal runat="server" Mode="Encode" Text='<%# Eval("Title") %>' /></h1>
+            <asp:PlaceHolder runat="server" Visible='<%# User.IsInRole("administrators") %>'>
+                <p>
+                    <asp:HyperLink runat="server" NavigateUrl='<%# GetRouteUrl("WikiPageEdit", new { slug = Eval("Slug") }) %>' Text="Upravit" />
+                    <asp:HyperLink runat="server" NavigateUrl='<%# GetRouteUrl("WikiPageHistory", new { slug = Eval("Slug") }) %>' Text="Historie" />
+                </p>
+            </asp:PlaceHolder>
+            <nec:WikiMarkup runat="server" Text='<%# Eval("Body") %>' />
+        </ItemTemplate>
+        <EmptyDataTemplate>
+            <p>Požadovaná stránka neexistuje.</p>
+        </EmptyDataTemplate>
+    </asp:FormView>
+    <asp:ObjectDataSource ID="PageObjectDataSource" runat="server" TypeName="Soldato.Sewen.PageStoreManager" SelectMethod="LoadPage">
+        <SelectParameters>
+            <asp:RouteParameter Name="name" RouteKey="slug" />
+            <asp:RouteParameter Name="versionString" RouteKey="version" />
+        </SelectParameters>
+    </asp:ObjectDataSource>
+</asp:Content>
