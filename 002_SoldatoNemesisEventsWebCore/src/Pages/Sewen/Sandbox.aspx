@@ -1,9 +1,8 @@
 <%@ Page Title="Pískoviště" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Sewen.Sandbox" %>
-<%@ Register TagPrefix="nec" Namespace="Soldato.Nemesis.Events.WebCore.Controls" Assembly="Soldato.Nemesis.Events.WebCore" %>
 <asp:Content ContentPlaceHolderID="MainCPH" runat="server">
     <h1>Pískoviště</h1>
     <p>Zde si můžete vyzkoušet wiki syntaxi; nic se neukládá.</p>
     <asp:TextBox ID="BodyTextBoxHtml" runat="server" TextMode="MultiLine" Rows="15" Columns="80" />
     <p><asp:Button runat="server" Text="Náhled" /></p>
-    <nec:WikiMarkup ID="WikiMarkupSandbox" runat="server" />
+    <nemesis:WikiMarkup ID="WikiMarkupSandbox" runat="server" />
 </asp:Content>

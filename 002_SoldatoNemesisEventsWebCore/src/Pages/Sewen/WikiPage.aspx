@@ -1,5 +1,4 @@
 <%@ Page Title="Wiki" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Sewen.WikiPage" %>
-<%@ Register TagPrefix="nec" Namespace="Soldato.Nemesis.Events.WebCore.Controls" Assembly="Soldato.Nemesis.Events.WebCore" %>
 <asp:Content ContentPlaceHolderID="MainCPH" runat="server">
     <asp:FormView ID="PageFormView" runat="server" DataSourceID="PageObjectDataSource" RenderOuterTable="false">
         <ItemTemplate>
@@ -10,7 +9,7 @@
                     <asp:HyperLink runat="server" NavigateUrl='<%# GetRouteUrl("WikiPageHistory", new { slug = Eval("Slug") }) %>' Text="Historie" />
                 </p>
             </asp:PlaceHolder>
-            <nec:WikiMarkup runat="server" Text='<%# Eval("Body") %>' />
+            <nemesis:WikiMarkup runat="server" Text='<%# Eval("Body") %>' />
         </ItemTemplate>
         <EmptyDataTemplate>
             <p>Požadovaná stránka neexistuje.</p>
