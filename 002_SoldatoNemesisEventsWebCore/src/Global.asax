@@ -1,0 +1,1 @@
+<%@ Application Language="C#" Inherits="Soldato.Nemesis.Events.WebCore.Global" %>

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using Npgsql;
+using Xunit;
+
+namespace GeekCore.Tests {
+    [CollectionDefinition("Site")]
+    public class SiteCollection : ICollectionFixture<SiteFixture> { }
+
+    /// <summary>
+    /// The site started the README way (./start.sh, once, unless something answers on PORT or 8080),
+    /// its mail pickup folder and SQL on its database. Tests in the "Site" collection receive it.
+    /// </summary>
+    public class SiteFixture {
+        public static readonly string Root = FindRoot(AppDomain.CurrentDomain.BaseDirectory);
+        public readonly string BaseUrl = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("PORT") ?? "8080");
+        public readonly string MailDir = Path.Combine(Root, ".run", "mail");
+        const string Db = "Host=127.0.0.1;Port=5432;Database=geekcore;Username=geekcore;Password=geekcore";
+
+        public SiteFixture() {
+            if (new SiteClient(BaseUrl).TryGet("/") != 0) return;
+            Directory.CreateDirectory(Path.Combine(Root, ".run"));
+            var psi = new ProcessStartInfo("bash", "-c \"./start.sh > .run/start.log 2>&1\"") { WorkingDirectory = Root, UseShellExecute = false };
+            using (var p = Process.Start(psi)) {
+                p.WaitForExit();
+                if (p.ExitCode != 0) throw new Exception("start.sh failed:\n" + File.ReadAllText(Path.Combine(Root, ".run", "start.log")));
+            }
+        }
+
+        public SiteClient Client() { return new SiteClient(BaseUrl); }
+
+        /// <summary>The newest mail to the address: subject and body, decoded.</summary>
+        public Mail LastMail(string to) {
+            var mails = Directory.Exists(MailDir) ? new DirectoryInfo(MailDir).GetFiles("*.eml").OrderByDescending(f => f.LastWriteTimeUtc).Select(f => Mail.Parse(File.ReadAllText(f.FullName))) : new Mail[0];
+            return mails.FirstOrDefault(m => m.To.IndexOf(to, StringComparison.OrdinalIgnoreCase) >= 0);
+        }
+
+        /// <summary>Runs SQL with parameters @p0, @p1...; returns the first column of the first row.</summary>
+        public object Sql(string sql, params object[] args) {
+            using (var con = new NpgsqlConnection(Db))
+            using (var cmd = new NpgsqlCommand(sql, con)) {
+                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("p" + i, args[i] ?? DBNull.Value);
+                con.Open();
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        static string FindRoot(string dir) {
+            while (!File.Exists(Path.Combine(dir, "start.sh"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            return dir;
+        }
+    }
+
+    public class Mail {
+        public string To, Subject, Body;
+
+        public static Mail Parse(string eml) {
+            var parts = eml.Replace("\r\n", "\n").Split(new[] { "\n\n" }, 2, StringSplitOptions.None);
+            Func<string, string> header = n => Regex.Match(parts[0], "^" + n + ": (.*)$", RegexOptions.Multiline).Groups[1].Value;
+            var body = header("Content-Transfer-Encoding") == "base64" ? Encoding.UTF8.GetString(Convert.FromBase64String(parts[1])) : parts[1];
+            var subject = Regex.Replace(header("Subject"), @"=\?utf-8\?Q\?(.*?)\?=", m => Encoding.UTF8.GetString(
+                Regex.Matches(m.Groups[1].Value, "=([0-9A-F]{2})|.").Cast<Match>().Select(c => c.Groups[1].Success ? System.Convert.ToByte(c.Groups[1].Value, 16) : (byte)(c.Value == "_" ? ' ' : c.Value[0])).ToArray()), RegexOptions.IgnoreCase);
+            return new Mail { To = header("To"), Subject = subject, Body = body };
+        }
+
+        /// <summary>The first link in the body.</summary>
+        public string Link { get { return Regex.Match(Body, @"https?://\S+").Value; } }
+    }
+
+    /// <summary>
+    /// A browser with cookies: GETs pages and posts their WebForms form back with every input's
+    /// current value (__VIEWSTATE, __EVENTVALIDATION...), changed fields and the button pressed.
+    /// Short field names match the end of the full name (EmailTextBox for ctl00$MainCPH$EmailTextBox).
+    /// </summary>
+    public class SiteClient {
+        readonly HttpClient http;
+        public string Html = "";
+        public Uri Url;
+        public HttpStatusCode Status;
+
+        public SiteClient(string baseUrl) {
+            http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(baseUrl) };
+        }
+
+        public string Get(string url) { return Send(new HttpRequestMessage(HttpMethod.Get, url)); }
+
+        internal int TryGet(string url) {
+            try { Get(url); return (int)Status; } catch (AggregateException) { return 0; }
+        }
+
+        public string Post(string button, params string[] fields) {
+            var form = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"[^>]*>(.*?)</form>", RegexOptions.Singleline);
+            var values = new List<KeyValuePair<string, string>>();
+            foreach (Match m in Regex.Matches(form.Groups[2].Value, @"<(input|textarea|select)\b([^>]*)>(.*?</(textarea|select)>)?", RegexOptions.Singleline)) {
+                string name = Attr(m.Groups[2].Value, "name"), type = Attr(m.Groups[2].Value, "type") ?? "text";
+                if (name == null || type == "submit" || type == "image" || ((type == "checkbox" || type == "radio") && !m.Groups[2].Value.Contains("checked"))) continue;
+                var value = m.Groups[1].Value == "input" ? Attr(m.Groups[2].Value, "value") ?? (type == "checkbox" ? "on" : "")
+                    : m.Groups[1].Value == "textarea" ? WebUtility.HtmlDecode(Regex.Replace(m.Groups[3].Value, "</textarea>$", ""))
+                    : Regex.Matches(m.Groups[3].Value, "<option([^>]*)>").Cast<Match>().OrderBy(o => o.Value.Contains("selected") ? 0 : 1).Select(o => Attr(o.Groups[1].Value, "value")).FirstOrDefault() ?? "";
+                values.Add(new KeyValuePair<string, string>(name, value));
+            }
+            var names = Regex.Matches(form.Groups[2].Value, "name=\"([^\"]+)\"").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToList();
+            Func<string, string> full = n => names.FirstOrDefault(x => x == n || x.EndsWith("$" + n)) ?? n;
+            for (int i = 0; i < fields.Length; i += 2) {
+                values.RemoveAll(v => v.Key == full(fields[i]));
+                values.Add(new KeyValuePair<string, string>(full(fields[i]), fields[i + 1]));
+            }
+            if (button != null) values.Add(new KeyValuePair<string, string>(full(button), "x"));
+            var action = new Uri(Url, WebUtility.HtmlDecode(form.Groups[1].Value));
+            return Send(new HttpRequestMessage(HttpMethod.Post, action) { Content = new FormUrlEncodedContent(values) });
+        }
+
+        string Send(HttpRequestMessage request) {
+            using (var response = http.SendAsync(request).Result) {
+                Status = response.StatusCode;
+                Url = response.RequestMessage.RequestUri;
+                return Html = response.Content.ReadAsStringAsync().Result;
+            }
+        }
+
+        static string Attr(string tag, string name) {
+            var m = Regex.Match(tag, @"\b" + name + "=\"([^\"]*)\"");
+            return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
+        }
+    }
+}
