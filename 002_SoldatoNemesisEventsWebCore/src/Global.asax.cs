@@ -35,6 +35,8 @@ namespace Soldato.Nemesis.Events.WebCore {
             // application runs.
             VersionIdString = String.Format(FORMAT_VERSION_ID, version, VersionToBuildDate(version), dbVersion, VersionToBuildDate(dbVersion));
             WebVersionString = version.ToString(4);
+            // Control adapters of App_Browsers
+            System.Web.Configuration.HttpCapabilitiesBase.BrowserCapabilitiesProvider = new AppBrowsersCapabilitiesProvider();
 
             // Routes
             RouteTable.Routes.MapPageRoute("HomePage", "", "~/Pages/HomePage.aspx");
