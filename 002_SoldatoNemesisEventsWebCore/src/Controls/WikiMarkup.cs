@@ -27,50 +27,6 @@ namespace Soldato.Nemesis.Events.WebCore.Controls {
             });
         }
 
-        internal class WikiLinkMacro : IMacro {
-            public const string SCOPE_NAME = "WikiLink";
-
-            #region IMacro Members
-            public string Id { get { return "Soldato Sewen Rendering WikiLinkMacro"; } }
-            public virtual IList<MacroRule> Rules {
-                get {
-                    return new List<MacroRule> {
-						new MacroRule(@"(?:(?:(?<![<>:]){{?)(?>[^}]*)(?:}}?(?![<>:])))"), 
-						new MacroRule(@"(?i)(\[)(?!\#|[a-z]+:)((?>[^\]]+))(\])", new Dictionary<int, string> {{1, "Text to Remove"}, {2, SCOPE_NAME}, {3, "Text to Remove"}}),
-						};
-                }
-            }
-            #endregion
-        }
-
-        internal class WikiLinkRenderer : Renderer {
-            private static string LINK_FORMAT = "<a href=\"{0}\">{1}</a>";
-            public Func<string, string> ResolveWikiLink { get; set; }
-            protected override ICollection<string> ScopeNames { get { return new[] { "WikiLink" }; } }
-            protected override string PerformExpand(string scopeName, string input, Func<string, string> htmlEncode, Func<string, string> attributeEncode) {
-                var parts = input.Split(new[] { '|' }, 2);
-                string caption;
-                string slug;
-                if (parts.Length == 1) {
-                    // [Link Caption]
-                    slug = Soldato.Sewen.SewenPage.GetSlug(input);
-                    caption = input;
-                }
-                else {
-                    // [Link Target|Link Caption]
-                    slug = Soldato.Sewen.SewenPage.GetSlug(parts[1]);
-                    caption = parts[0];
-                }
-
-                // Encode links
-                caption = htmlEncode(caption);
-                slug = attributeEncode(this.ResolveWikiLink(slug));
-
-                // Return result
-                return string.Format(CultureInfo.InvariantCulture, LINK_FORMAT, slug, caption);
-            }
-        }
-
         internal class InternalLinkMacro : IMacro {
             public const string SCOPE_NAME = "InternalLink";
 

@@ -69,9 +69,6 @@ namespace Soldato.Sewen.PageStore {
 
             // Save page to database
             try {
-                // Database work runs under the hosting process identity rather than the request
-                // user's identity, so integrated-security connections always use the same account.
-                using (HostingEnvironment.Impersonate())
                 using (var con = this.connectionString.CreateDbConnection())
                 using (var cmd = CreateDbCommand("INSERT INTO $Pages (Slug, Version, UserName, IpAddress, Title, Body, Comment) VALUES (@Slug, @Version, @UserName, @IpAddress, @Title, @Body, @Comment)", con)) {
                     cmd.AddParameterWithValue("@Slug", page.Slug);
@@ -101,7 +98,6 @@ namespace Soldato.Sewen.PageStore {
             // A blank name yields null here instead of throwing, unlike the other lookups.
             if (string.IsNullOrWhiteSpace(name)) return null;
             try {
-                using (HostingEnvironment.Impersonate())
                 using (var con = this.connectionString.CreateDbConnection())
                 using (var cmd = CreateDbCommand("SELECT Version, UserName, IpAddress, Title, Body, Comment FROM $Pages WHERE Slug=@Slug AND Version<=@Version ORDER BY Version DESC", con)) {
                     cmd.AddParameterWithValue("@Slug", SewenPage.GetSlug(name));
@@ -129,7 +125,6 @@ namespace Soldato.Sewen.PageStore {
             if (name == null) throw new ArgumentNullException(nameof(name));
             if (string.IsNullOrWhiteSpace(name)) throw new ArgumentException("Value cannot be empty or whitespace only string.", nameof(name));
             try {
-                using (HostingEnvironment.Impersonate())
                 using (var con = this.connectionString.CreateDbConnection())
                 using (var cmd = CreateDbCommand("SELECT Version, UserName, IpAddress, Title, Body, Comment FROM $Pages WHERE Slug=@Slug ORDER BY Version DESC", con)) {
                     cmd.AddParameterWithValue("@Slug", SewenPage.GetSlug(name));
@@ -171,7 +166,6 @@ namespace Soldato.Sewen.PageStore {
                 // The LIKE test matches the title of any version, but the join returns only each
                 // slug's newest row, so a page found by an old title comes back with its current
                 // title.
-                using (HostingEnvironment.Impersonate())
                 using (var con = this.connectionString.CreateDbConnection())
                 using (var cmd = CreateDbCommand(
                     "SELECT Title, Version, UserName, IpAddress, Body, Comment FROM $Pages " +
@@ -195,7 +189,6 @@ namespace Soldato.Sewen.PageStore {
             if (name == null) throw new ArgumentNullException(nameof(name));
             if (string.IsNullOrWhiteSpace(name)) throw new ArgumentException("Value cannot be empty or whitespace only string.", nameof(name));
             try {
-                using (HostingEnvironment.Impersonate())
                 using (var con = this.connectionString.CreateDbConnection())
                 using (var cmd = CreateDbCommand("DELETE FROM $Pages WHERE Slug=@Slug", con)) {
                     cmd.AddParameterWithValue("@Slug", SewenPage.GetSlug(name));
@@ -215,7 +208,6 @@ namespace Soldato.Sewen.PageStore {
             if (name == null) throw new ArgumentNullException(nameof(name));
             if (string.IsNullOrWhiteSpace(name)) throw new ArgumentException("Value cannot be empty or whitespace only string.", "name");
             try {
-                using (HostingEnvironment.Impersonate())
                 using (var con = this.connectionString.CreateDbConnection())
                 using (var cmd = CreateDbCommand("DELETE FROM $Pages WHERE Slug=@Slug AND Version=@Version", con)) {
                     cmd.AddParameterWithValue("@Slug", SewenPage.GetSlug(name));
