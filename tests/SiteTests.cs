@@ -1,0 +1,149 @@
+using System;
+using System.Web.Security;
+using Xunit;
+
+namespace GeekCore.Tests {
+    /// <summary>The site's account jobs, tried as a visitor would, against the site started by ./start.sh.</summary>
+    [Collection("Site")]
+    public class SiteTests {
+        readonly SiteFixture site;
+        public SiteTests(SiteFixture site) { this.site = site; }
+
+        static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
+
+        /// <summary>Registers name (display name Pepa) with password heslo1; the client ends signed in.</summary>
+        SiteClient Register(string name, string email) {
+            var c = site.Client();
+            c.Get("/reg");
+            c.Post("ButtonSubmitStep1", "EmailTextBox", email);
+            Assert.Contains("jsme poslali e-mail", c.Html);
+            c.Get(site.LastMail(email).Link);
+            Assert.Contains("je ověřena", c.Html);
+            c.Post("ButtonSubmitStep3", "DisplayNameTextBox", "Pepa", "UserNameTextBox", name, "PasswordTextBox", "heslo1", "PasswordAgainTextBox", "heslo1");
+            return c;
+        }
+
+        [Fact]
+        public void HomePageListsUpcomingEventsInTheMasterPage() {
+            var owner = Unique("owner");
+            site.Sql("INSERT INTO users VALUES (@p0, '\\x00', '\\x00', @p1, NULL, true, now(), NULL, NULL, now(), 'O', false, true, false, true, false, false)", owner, owner + "@example.com");
+            var venue = site.Sql("WITH a AS (INSERT INTO areas (name) VALUES ('Praha') RETURNING areaid) INSERT INTO venues (name, areaid) SELECT 'Kavárna', areaid FROM a RETURNING venueid");
+            site.Sql("INSERT INTO events (name, datebegin, ownerusername, useregistration, allowregistration, venueid, admissionfee) VALUES (@p0, now() + interval '2 days', @p2, true, true, @p3, 0), (@p1, now() - interval '2 days', @p2, true, true, @p3, 0)", owner + " budoucí", owner + " minulá", owner, venue);
+            var html = site.Client().Get("/");
+            Assert.Contains(owner + " budoucí", html);
+            Assert.DoesNotContain(owner + " minulá", html);
+            Assert.Contains("<title>\n\tGeekCore - kalendář", html.Replace("\r", ""));
+            Assert.Matches(@"Web: \d+\.\d+\.\d+\.\d+ \(", html);
+            Assert.Matches(@"href=""Styles/site\.css\?\d+\.\d+\.\d+\.\d+""", html);
+            Assert.Matches(@"<ul class=""menu"">\s*<li>\s*<a href=""/events"">", html);
+            Assert.DoesNotContain("href=\"/my\"", html);
+        }
+
+        [Fact]
+        public void RegistrationCreatesTheAccountAndSignsIn() {
+            var name = Unique("Reg");
+            var c = Register(name, name + "@example.com");
+            Assert.Contains("Přihlášen: " + name.ToLower(), c.Html);
+            Assert.Contains("href=\"/my\"", c.Html);
+            Assert.Equal("Pepa", site.Sql("SELECT displayname FROM users WHERE username::text = @p0", name.ToLower()));
+        }
+
+        [Fact]
+        public void RegistrationShowsItsErrors() {
+            var name = Unique("dup");
+            Register(name, name + "@example.com");
+            var c = site.Client();
+            c.Get("/reg");
+            c.Post("ButtonSubmitStep1", "EmailTextBox", name.ToUpper() + "@EXAMPLE.COM");
+            Assert.Contains("už patří uživateli " + name, c.Html);
+            var email = Unique("other") + "@example.com";
+            c.Get("/reg");
+            c.Post("ButtonSubmitStep1", "EmailTextBox", email);
+            c.Get(site.LastMail(email).Link + "x");
+            Assert.Contains("Ověřovací kód pro adresu " + email + " není platný", c.Html);
+            c.Get(site.LastMail(email).Link);
+            c.Post("ButtonSubmitStep3", "DisplayNameTextBox", "X", "UserNameTextBox", name, "PasswordTextBox", "heslo1", "PasswordAgainTextBox", "heslo1");
+            Assert.Contains("Uživatelské jméno " + name + " už používá", c.Html);
+            c.Get("/reg");
+            c.Post("ButtonSubmitStep1");
+            Assert.Contains("Zadejte e-mailovou adresu.", c.Html);
+        }
+
+        [Fact]
+        public void LogoutAndLogin() {
+            var name = Unique("log");
+            var c = Register(name, name + "@example.com");
+            c.Get("/logout");
+            Assert.Contains("Přihlásit se", c.Html);
+            c.Get("/my");
+            c.Post("LoginButton", "UserName", name.ToUpper(), "Password", "spatne");
+            Assert.Contains("Přihlášení se nezdařilo", c.Html);
+            c.Post("LoginButton", "UserName", name.ToUpper(), "Password", "heslo1");
+            Assert.Equal("/my", c.Url.AbsolutePath);
+            Assert.Contains("Přihlášen: " + name, c.Html);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void PasswordResetByNameOrEmail(bool byEmail) {
+            var name = Unique("pw");
+            Register(name, name + "@example.com");
+            var c = site.Client();
+            c.Get("/reset");
+            c.Post("ButtonSubmitStep1", "UserTextBox", byEmail ? name.ToUpper() + "@example.com" : name);
+            var link = site.LastMail(name + "@example.com").Link;
+            c.Get(link);
+            Assert.Contains("Zadejte nové heslo pro uživatele " + name, c.Html);
+            c.Post("ButtonSubmitStep3", "PasswordTextBox", "noveheslo", "PasswordAgainTextBox", "noveheslo");
+            Assert.Contains("Přihlášen: " + name, c.Html);
+            c.Get(link);
+            Assert.Contains("není platný nebo už byl použit", c.Html);
+            Assert.True(Membership.ValidateUser(name, "noveheslo"));
+        }
+
+        [Fact]
+        public void PasswordResetOfUnknownUser() {
+            var c = site.Client();
+            c.Get("/reset");
+            c.Post("ButtonSubmitStep1", "UserTextBox", "nikdo@example.com");
+            Assert.Contains("Uživatel nikdo@example.com nebyl nalezen.", c.Html);
+            c.Get("/reset/nikdo/kod");
+            Assert.Contains("Uživatel nikdo nebyl nalezen.", c.Html);
+        }
+
+        [Fact]
+        public void MembershipProviderRules() {
+            var name = Unique("Prov");
+            MembershipCreateStatus status;
+            Func<string, string, string, MembershipCreateStatus> create = (n, p, e) => { Membership.CreateUser(n, p, e, null, null, true, out status); return status; };
+            Assert.Equal(MembershipCreateStatus.Success, create(name, "heslo1", name + "@example.com"));
+            Assert.Equal(MembershipCreateStatus.Success, create(name + "b", "heslo1", name + "b@example.com"));
+            Assert.Equal(MembershipCreateStatus.DuplicateUserName, create(name.ToUpper(), "heslo1", name + "c@example.com"));
+            Assert.Equal(MembershipCreateStatus.DuplicateEmail, create(name + "c", "heslo1", name.ToUpper() + "@EXAMPLE.COM"));
+            Assert.Equal(MembershipCreateStatus.InvalidPassword, create(name + "d", "krat", name + "d@example.com"));
+            Func<string, object> column = col => site.Sql("SELECT " + col + " FROM users WHERE username = @p0", name);
+            Assert.Equal(name.ToLower(), column("username::text"));
+            Assert.NotEqual(column("encode(passwordhash, 'hex')"), site.Sql("SELECT encode(passwordhash, 'hex') FROM users WHERE username = @p0", name + "b"));
+
+            // A successful validation stamps the last login; a user fetched as online, the last activity.
+            Assert.False(Membership.ValidateUser(name, "spatne"));
+            Assert.Equal(DBNull.Value, column("datelastlogin"));
+            Assert.True(Membership.ValidateUser(name.ToUpper(), "heslo1"));
+            Assert.NotEqual(DBNull.Value, column("datelastlogin"));
+            Membership.GetUser(name, false);
+            Assert.Equal(DBNull.Value, column("datelastactivity"));
+            Assert.Equal(name.ToLower(), Membership.GetUser(name.ToUpper(), true).UserName);
+            Assert.NotEqual(DBNull.Value, column("datelastactivity"));
+
+            var password = Membership.GetUser(name).ResetPassword();
+            Assert.False(Membership.ValidateUser(name, "heslo1"));
+            Assert.True(Membership.ValidateUser(name, password));
+            Assert.False(Membership.Provider.ChangePassword(name, "heslo1", "jineheslo"));
+            Assert.True(Membership.Provider.ChangePassword(name, password, "jineheslo"));
+            site.Sql("UPDATE users SET isapproved = false WHERE username = @p0", name);
+            Assert.False(Membership.ValidateUser(name, "jineheslo"));
+            Assert.Null(Membership.GetUserNameByEmail("nikdo@example.com"));
+        }
+    }
+}
