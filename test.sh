@@ -2,6 +2,7 @@
 # Builds everything and runs all tests under Mono; prints "N passed, N failed" and exits non-zero on any failure.
 set -eu
 cd "$(dirname "$0")"
+./db.sh
 dotnet build GeekCore.slnx -nologo -v q
 bin=tests/bin/Debug/net48
 set +e

@@ -1,3 +1,17 @@
+using System.Data.Metadata.Edm;
+using System.Data.Objects.DataClasses;
+
+[assembly: EdmSchemaAttribute()]
+#region EDM Relationship Metadata
+
+[assembly: EdmRelationshipAttribute("NemesisEventsModel", "FK_Events_Users", "Users", RelationshipMultiplicity.One, typeof(Soldato.Nemesis.Events.Data.User), "Events", RelationshipMultiplicity.Many, typeof(Soldato.Nemesis.Events.Data.Event), true)]
+[assembly: EdmRelationshipAttribute("NemesisEventsModel", "FK_Events_Venues", "Venues", RelationshipMultiplicity.One, typeof(Soldato.Nemesis.Events.Data.Venue), "Events", RelationshipMultiplicity.Many, typeof(Soldato.Nemesis.Events.Data.Event), true)]
+[assembly: EdmRelationshipAttribute("NemesisEventsModel", "FK_Venues_Areas", "Areas", RelationshipMultiplicity.One, typeof(Soldato.Nemesis.Events.Data.Area), "Venues", RelationshipMultiplicity.Many, typeof(Soldato.Nemesis.Events.Data.Venue), true)]
+[assembly: EdmRelationshipAttribute("NemesisEventsModel", "UsersRegisteredToEvent", "Event", RelationshipMultiplicity.Many, typeof(Soldato.Nemesis.Events.Data.Event), "User", RelationshipMultiplicity.Many, typeof(Soldato.Nemesis.Events.Data.User))]
+[assembly: EdmRelationshipAttribute("NemesisEventsModel", "UserAreaWatches", "Area", RelationshipMultiplicity.Many, typeof(Soldato.Nemesis.Events.Data.Area), "User", RelationshipMultiplicity.Many, typeof(Soldato.Nemesis.Events.Data.User))]
+
+#endregion
+
 namespace Soldato.Nemesis.Events.Data {
     using System;
     using System.Data.EntityClient;
@@ -105,6 +119,299 @@ namespace Soldato.Nemesis.Events.Data {
         /// </summary>
         public void AddToVenues(Venue venue) {
             base.AddObject("Venues", venue);
+        }
+    }
+    /// <summary>
+    /// No Metadata Documentation available.
+    /// </summary>
+    [EdmEntityTypeAttribute(NamespaceName="NemesisEventsModel", Name="Area")]
+    [Serializable()]
+    [DataContractAttribute(IsReference=true)]
+    public class Area : EntityObject {
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+        public int AreaId {
+            get {
+                return _AreaId;
+            }
+            set {
+                if ((_AreaId != value)) {
+                    this.ReportPropertyChanging("AreaId");
+                    _AreaId = StructuralObject.SetValidValue(value);
+                    this.ReportPropertyChanged("AreaId");
+                }
+            }
+        }
+        private int _AreaId;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        public string Name {
+            get {
+                return _Name;
+            }
+            set {
+                this.ReportPropertyChanging("Name");
+                _Name = StructuralObject.SetValidValue(value, false);
+                this.ReportPropertyChanged("Name");
+            }
+        }
+        private string _Name;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [SoapIgnore()]
+        [XmlIgnoreAttribute()]
+        [DataMemberAttribute()]
+        [EdmRelationshipNavigationPropertyAttribute("NemesisEventsModel", "FK_Venues_Areas", "Venues")]
+        public EntityCollection<Venue> Venues {
+            get {
+                return ((IEntityWithRelationships)(this)).RelationshipManager.GetRelatedCollection<Venue>("NemesisEventsModel.FK_Venues_Areas", "Venues");
+            }
+            set {
+                if ((value != null)) {
+                    ((IEntityWithRelationships)(this)).RelationshipManager.InitializeRelatedCollection<Venue>("NemesisEventsModel.FK_Venues_Areas", "Venues", value);
+                }
+            }
+        }
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [SoapIgnore()]
+        [XmlIgnoreAttribute()]
+        [DataMemberAttribute()]
+        [EdmRelationshipNavigationPropertyAttribute("NemesisEventsModel", "UserAreaWatches", "User")]
+        public EntityCollection<User> WatchingUsers {
+            get {
+                return ((IEntityWithRelationships)(this)).RelationshipManager.GetRelatedCollection<User>("NemesisEventsModel.UserAreaWatches", "User");
+            }
+            set {
+                if ((value != null)) {
+                    ((IEntityWithRelationships)(this)).RelationshipManager.InitializeRelatedCollection<User>("NemesisEventsModel.UserAreaWatches", "User", value);
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// No Metadata Documentation available.
+    /// </summary>
+    [EdmEntityTypeAttribute(NamespaceName="NemesisEventsModel", Name="Event")]
+    [Serializable()]
+    [DataContractAttribute(IsReference=true)]
+    public partial class Event : EntityObject {
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+        public int EventId {
+            get {
+                return _EventId;
+            }
+            set {
+                if ((_EventId != value)) {
+                    this.ReportPropertyChanging("EventId");
+                    _EventId = StructuralObject.SetValidValue(value);
+                    this.ReportPropertyChanged("EventId");
+                }
+            }
+        }
+        private int _EventId;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        public string Name {
+            get {
+                return _Name;
+            }
+            set {
+                this.ReportPropertyChanging("Name");
+                _Name = StructuralObject.SetValidValue(value, false);
+                this.ReportPropertyChanged("Name");
+            }
+        }
+        private string _Name;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        public global::System.DateTime DateBegin {
+            get {
+                return _DateBegin;
+            }
+            set {
+                this.ReportPropertyChanging("DateBegin");
+                _DateBegin = StructuralObject.SetValidValue(value);
+                this.ReportPropertyChanged("DateBegin");
+            }
+        }
+        private global::System.DateTime _DateBegin;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        public string Description {
+            get {
+                return _Description;
+            }
+            set {
+                this.ReportPropertyChanging("Description");
+                _Description = StructuralObject.SetValidValue(value, true);
+                this.ReportPropertyChanged("Description");
+            }
+        }
+        private string _Description;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        public string Organizer {
+            get {
+                return _Organizer;
+            }
+            set {
+                this.ReportPropertyChanging("Organizer");
+                _Organizer = StructuralObject.SetValidValue(value, true);
+                this.ReportPropertyChanged("Organizer");
+            }
+        }
+        private string _Organizer;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        public string OwnerUserName {
+            get {
+                return _OwnerUserName;
+            }
+            set {
+                this.ReportPropertyChanging("OwnerUserName");
+                _OwnerUserName = StructuralObject.SetValidValue(value, false);
+                this.ReportPropertyChanged("OwnerUserName");
+            }
+        }
+        private string _OwnerUserName;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        public bool UseRegistration {
+            get {
+                return _UseRegistration;
+            }
+            set {
+                this.ReportPropertyChanging("UseRegistration");
+                _UseRegistration = StructuralObject.SetValidValue(value);
+                this.ReportPropertyChanged("UseRegistration");
+            }
+        }
+        private bool _UseRegistration;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        public bool AllowRegistration {
+            get {
+                return _AllowRegistration;
+            }
+            set {
+                this.ReportPropertyChanging("AllowRegistration");
+                _AllowRegistration = StructuralObject.SetValidValue(value);
+                this.ReportPropertyChanged("AllowRegistration");
+            }
+        }
+        private bool _AllowRegistration;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        public int VenueId {
+            get {
+                return _VenueId;
+            }
+            set {
+                this.ReportPropertyChanging("VenueId");
+                _VenueId = StructuralObject.SetValidValue(value);
+                this.ReportPropertyChanged("VenueId");
+            }
+        }
+        private int _VenueId;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        public int AdmissionFee {
+            get {
+                return _AdmissionFee;
+            }
+            set {
+                this.ReportPropertyChanging("AdmissionFee");
+                _AdmissionFee = StructuralObject.SetValidValue(value);
+                this.ReportPropertyChanged("AdmissionFee");
+            }
+        }
+        private int _AdmissionFee;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [XmlIgnoreAttribute()]
+        [SoapIgnoreAttribute()]
+        [DataMemberAttribute()]
+        [EdmRelationshipNavigationPropertyAttribute("NemesisEventsModel", "FK_Events_Users", "Users")]
+        public User OwnerUser {
+            get {
+                return ((IEntityWithRelationships)(this)).RelationshipManager.GetRelatedReference<User>("NemesisEventsModel.FK_Events_Users", "Users").Value;
+            }
+            set {
+                ((IEntityWithRelationships)(this)).RelationshipManager.GetRelatedReference<User>("NemesisEventsModel.FK_Events_Users", "Users").Value = value;
+            }
+        }
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [XmlIgnoreAttribute()]
+        [SoapIgnoreAttribute()]
+        [DataMemberAttribute()]
+        [EdmRelationshipNavigationPropertyAttribute("NemesisEventsModel", "FK_Events_Venues", "Venues")]
+        public Venue Venue {
+            get {
+                return ((IEntityWithRelationships)(this)).RelationshipManager.GetRelatedReference<Venue>("NemesisEventsModel.FK_Events_Venues", "Venues").Value;
+            }
+            set {
+                ((IEntityWithRelationships)(this)).RelationshipManager.GetRelatedReference<Venue>("NemesisEventsModel.FK_Events_Venues", "Venues").Value = value;
+            }
+        }
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [SoapIgnore()]
+        [XmlIgnoreAttribute()]
+        [DataMemberAttribute()]
+        [EdmRelationshipNavigationPropertyAttribute("NemesisEventsModel", "UsersRegisteredToEvent", "User")]
+        public EntityCollection<User> UsersRegistered {
+            get {
+                return ((IEntityWithRelationships)(this)).RelationshipManager.GetRelatedCollection<User>("NemesisEventsModel.UsersRegisteredToEvent", "User");
+            }
+            set {
+                if ((value != null)) {
+                    ((IEntityWithRelationships)(this)).RelationshipManager.InitializeRelatedCollection<User>("NemesisEventsModel.UsersRegisteredToEvent", "User", value);
+                }
+            }
         }
     }
     /// <summary>
@@ -469,6 +776,96 @@ namespace Soldato.Nemesis.Events.Data {
             set {
                 if ((value != null)) {
                     ((IEntityWithRelationships)(this)).RelationshipManager.InitializeRelatedCollection<Area>("NemesisEventsModel.UserAreaWatches", "Area", value);
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// No Metadata Documentation available.
+    /// </summary>
+    [EdmEntityTypeAttribute(NamespaceName="NemesisEventsModel", Name="Venue")]
+    [Serializable()]
+    [DataContractAttribute(IsReference=true)]
+    public class Venue : EntityObject {
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+        public int VenueId {
+            get {
+                return _VenueId;
+            }
+            set {
+                if ((_VenueId != value)) {
+                    this.ReportPropertyChanging("VenueId");
+                    _VenueId = StructuralObject.SetValidValue(value);
+                    this.ReportPropertyChanged("VenueId");
+                }
+            }
+        }
+        private int _VenueId;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        public string Name {
+            get {
+                return _Name;
+            }
+            set {
+                this.ReportPropertyChanging("Name");
+                _Name = StructuralObject.SetValidValue(value, false);
+                this.ReportPropertyChanged("Name");
+            }
+        }
+        private string _Name;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [DataMemberAttribute()]
+        [EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        public int AreaId {
+            get {
+                return _AreaId;
+            }
+            set {
+                this.ReportPropertyChanging("AreaId");
+                _AreaId = StructuralObject.SetValidValue(value);
+                this.ReportPropertyChanged("AreaId");
+            }
+        }
+        private int _AreaId;
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [XmlIgnoreAttribute()]
+        [SoapIgnoreAttribute()]
+        [DataMemberAttribute()]
+        [EdmRelationshipNavigationPropertyAttribute("NemesisEventsModel", "FK_Venues_Areas", "Areas")]
+        public Area Area {
+            get {
+                return ((IEntityWithRelationships)(this)).RelationshipManager.GetRelatedReference<Area>("NemesisEventsModel.FK_Venues_Areas", "Areas").Value;
+            }
+            set {
+                ((IEntityWithRelationships)(this)).RelationshipManager.GetRelatedReference<Area>("NemesisEventsModel.FK_Venues_Areas", "Areas").Value = value;
+            }
+        }
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [SoapIgnore()]
+        [XmlIgnoreAttribute()]
+        [DataMemberAttribute()]
+        [EdmRelationshipNavigationPropertyAttribute("NemesisEventsModel", "FK_Events_Venues", "Events")]
+        public EntityCollection<Event> Events {
+            get {
+                return ((IEntityWithRelationships)(this)).RelationshipManager.GetRelatedCollection<Event>("NemesisEventsModel.FK_Events_Venues", "Events");
+            }
+            set {
+                if ((value != null)) {
+                    ((IEntityWithRelationships)(this)).RelationshipManager.InitializeRelatedCollection<Event>("NemesisEventsModel.FK_Events_Venues", "Events", value);
                 }
             }
         }
