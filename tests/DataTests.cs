@@ -52,8 +52,9 @@ namespace GeekCore.Tests {
                 Assert.Equal(tag + "Adm", user.UserName);
                 Assert.True((from u in db.Users where u.UserName.Equals(name, StringComparison.CurrentCultureIgnoreCase) && u.IsAdministrator select u).Any());
                 Assert.False((from u in db.Users where u.UserName.Equals(name, StringComparison.CurrentCultureIgnoreCase) && u.IsOrganizer select u).Any());
-                Assert.Contains(tag + "Org", (from u in db.Users where u.IsOrganizer orderby u.UserName select u.UserName).ToArray());
-                Assert.DoesNotContain(tag + "Adm", (from u in db.Users where u.IsOrganizer orderby u.UserName select u.UserName).ToArray());
+                var organizers = (from u in db.Users where u.IsOrganizer orderby u.UserName select u.UserName).ToArray();
+                Assert.Contains(tag + "Org", organizers);
+                Assert.DoesNotContain(tag + "Adm", organizers);
             }
         }
 
@@ -81,9 +82,8 @@ namespace GeekCore.Tests {
                 Assert.Equal(home.OrderBy(x => x.DateBegin).Select(x => x.EventId), home.Select(x => x.EventId));
 
                 // RssFeedHandler: entities, venue and area lazy-loaded
-                var rss = (from e in db.Events where e.DateBegin > DateTime.Now orderby e.DateBegin select e).ToList().Where(x => x.Name.StartsWith(tag)).ToList();
-                Assert.Equal(3, rss.Count);
-                Assert.Equal(tag + " area", rss[0].Venue.Area.Name);
+                var rss = (from e in db.Events where e.DateBegin > DateTime.Now orderby e.DateBegin select e).ToList().Where(x => x.Name.StartsWith(tag));
+                Assert.Equal(new[] { tag + " area", tag + " area", tag + " area" }, rss.Select(x => x.Venue.Area.Name));
 
                 // My/EventList: the signed-in name in another case
                 string me = (tag + "member").ToUpper();
@@ -140,7 +140,7 @@ namespace GeekCore.Tests {
                                         group e2 by e2.OwnerUser into g2
                                         select new { g2.Key.UserName, g2.Key.DisplayName, EventCount = g2.Count(), AdmissionFeeSum = g2.Sum(x => x.AdmissionFee) }
                             }).ToList();
-                Assert.Equal(data.OrderByDescending(x => x.Year * 12 + x.Month).Select(x => x.Year * 12 + x.Month), data.Select(x => x.Year * 12 + x.Month));
+                Assert.Equal(data.Select(x => x.Year * 12 + x.Month).OrderByDescending(x => x), data.Select(x => x.Year * 12 + x.Month));
                 var march = data.Single(x => x.Year == 2091 && x.Month == 3);
                 var april = data.Single(x => x.Year == 2091 && x.Month == 4);
                 Assert.Equal(march.AdmissionFeeSum, march.Users.Sum(x => x.AdmissionFeeSum));
@@ -195,6 +195,7 @@ namespace GeekCore.Tests {
             using (var ne = new NemesisEventsEntities()) {
                 var user = ne.Users.Single(x => x.UserName.Equals(name, StringComparison.CurrentCultureIgnoreCase));
                 Assert.Equal(new[] { area1 }, user.WatchedAreas.Select(x => x.AreaId).ToArray());
+                user.SendDailyMessages = true;
                 foreach (var areaToRemove in user.WatchedAreas.ToArray()) user.WatchedAreas.Remove(areaToRemove);
                 user.WatchedAreas.Add(ne.Areas.Single(x => x.AreaId == area2));
                 ne.SaveChanges();
@@ -212,6 +213,7 @@ namespace GeekCore.Tests {
                 using (var db = new NemesisEventsEntities()) {
                     var user = db.Users.Single(x => x.UserName == name);
                     Assert.Equal(new[] { area2 }, user.WatchedAreas.Select(x => x.AreaId).ToArray());
+                    Assert.True(user.SendDailyMessages);
                     Assert.Equal(command == "Registration" ? 1 : 0, user.EventsRegistered.Count(x => x.EventId == eventId));
                 }
             }
