@@ -87,6 +87,7 @@ namespace GeekCore.Tests {
 
         public SiteClient(string baseUrl) {
             http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(baseUrl) };
+            http.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (X11; Linux x86_64; rv:120.0) Gecko/20100101 Firefox/120.0");
         }
 
         public string Get(string url) { return Send(new HttpRequestMessage(HttpMethod.Get, url)); }

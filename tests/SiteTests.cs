@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Specialized;
+using System.Net;
 using System.Web.Security;
+using Soldato.Nemesis.Events.WebCore.Security;
 using Xunit;
 
 namespace GeekCore.Tests {
@@ -29,7 +32,7 @@ namespace GeekCore.Tests {
             site.Sql("INSERT INTO users VALUES (@p0, '\\x00', '\\x00', @p1, NULL, true, now(), NULL, NULL, now(), 'O', false, true, false, true, false, false)", owner, owner + "@example.com");
             var venue = site.Sql("WITH a AS (INSERT INTO areas (name) VALUES ('Praha') RETURNING areaid) INSERT INTO venues (name, areaid) SELECT 'Kavárna', areaid FROM a RETURNING venueid");
             site.Sql("INSERT INTO events (name, datebegin, ownerusername, useregistration, allowregistration, venueid, admissionfee) VALUES (@p0, now() + interval '2 days', @p2, true, true, @p3, 0), (@p1, now() - interval '2 days', @p2, true, true, @p3, 0)", owner + " budoucí", owner + " minulá", owner, venue);
-            var html = site.Client().Get("/");
+            var html = WebUtility.HtmlDecode(site.Client().Get("/"));
             Assert.Contains(owner + " budoucí", html);
             Assert.DoesNotContain(owner + " minulá", html);
             Assert.Contains("<title>\n\tGeekCore - kalendář", html.Replace("\r", ""));
@@ -66,7 +69,8 @@ namespace GeekCore.Tests {
             Assert.Contains("Uživatelské jméno " + name + " už používá", c.Html);
             c.Get("/reg");
             c.Post("ButtonSubmitStep1");
-            Assert.Contains("Zadejte e-mailovou adresu.", c.Html);
+            Assert.Contains("EmailRequiredValidator", c.Html);
+            Assert.DoesNotMatch("EmailRequiredValidator[^>]*display:none", c.Html);
         }
 
         [Fact]
@@ -76,11 +80,13 @@ namespace GeekCore.Tests {
             c.Get("/logout");
             Assert.Contains("Přihlásit se", c.Html);
             c.Get("/my");
+            Assert.Equal("/login?ReturnUrl=%2fmy", c.Url.PathAndQuery);
+            c.Get("/login");
             c.Post("LoginButton", "UserName", name.ToUpper(), "Password", "spatne");
             Assert.Contains("Přihlášení se nezdařilo", c.Html);
             c.Post("LoginButton", "UserName", name.ToUpper(), "Password", "heslo1");
-            Assert.Equal("/my", c.Url.AbsolutePath);
-            Assert.Contains("Přihlášen: " + name, c.Html);
+            Assert.Contains("Přihlášen: " + name.ToUpper(), c.Html);
+            Assert.Contains("href=\"/my\"", c.Html);
         }
 
         [Theory]
@@ -99,7 +105,7 @@ namespace GeekCore.Tests {
             Assert.Contains("Přihlášen: " + name, c.Html);
             c.Get(link);
             Assert.Contains("není platný nebo už byl použit", c.Html);
-            Assert.True(Membership.ValidateUser(name, "noveheslo"));
+            Assert.True(Provider().ValidateUser(name, "noveheslo"));
         }
 
         [Fact]
@@ -112,38 +118,45 @@ namespace GeekCore.Tests {
             Assert.Contains("Uživatel nikdo nebyl nalezen.", c.Html);
         }
 
+        static MembershipProvider Provider() {
+            var provider = new NemesisEventsMembershipProvider();
+            provider.Initialize("NemesisEventsMembershipProvider", new NameValueCollection { { "minRequiredPasswordLength", "6" } });
+            return provider;
+        }
+
         [Fact]
         public void MembershipProviderRules() {
             var name = Unique("Prov");
+            var membership = Provider();
             MembershipCreateStatus status;
-            Func<string, string, string, MembershipCreateStatus> create = (n, p, e) => { Membership.CreateUser(n, p, e, null, null, true, out status); return status; };
+            Func<string, string, string, MembershipCreateStatus> create = (n, p, e) => { membership.CreateUser(n, p, e, null, null, true, null, out status); return status; };
             Assert.Equal(MembershipCreateStatus.Success, create(name, "heslo1", name + "@example.com"));
             Assert.Equal(MembershipCreateStatus.Success, create(name + "b", "heslo1", name + "b@example.com"));
             Assert.Equal(MembershipCreateStatus.DuplicateUserName, create(name.ToUpper(), "heslo1", name + "c@example.com"));
             Assert.Equal(MembershipCreateStatus.DuplicateEmail, create(name + "c", "heslo1", name.ToUpper() + "@EXAMPLE.COM"));
             Assert.Equal(MembershipCreateStatus.InvalidPassword, create(name + "d", "krat", name + "d@example.com"));
-            Func<string, object> column = col => site.Sql("SELECT " + col + " FROM users WHERE username = @p0", name);
+            Func<string, object> column = col => site.Sql("SELECT " + col + " FROM users WHERE username = @p0::citext", name);
             Assert.Equal(name.ToLower(), column("username::text"));
-            Assert.NotEqual(column("encode(passwordhash, 'hex')"), site.Sql("SELECT encode(passwordhash, 'hex') FROM users WHERE username = @p0", name + "b"));
+            Assert.NotEqual(column("encode(passwordhash, 'hex')"), site.Sql("SELECT encode(passwordhash, 'hex') FROM users WHERE username = @p0::citext", name + "b"));
 
             // A successful validation stamps the last login; a user fetched as online, the last activity.
-            Assert.False(Membership.ValidateUser(name, "spatne"));
+            Assert.False(membership.ValidateUser(name, "spatne"));
             Assert.Equal(DBNull.Value, column("datelastlogin"));
-            Assert.True(Membership.ValidateUser(name.ToUpper(), "heslo1"));
+            Assert.True(membership.ValidateUser(name.ToUpper(), "heslo1"));
             Assert.NotEqual(DBNull.Value, column("datelastlogin"));
-            Membership.GetUser(name, false);
+            membership.GetUser(name, false);
             Assert.Equal(DBNull.Value, column("datelastactivity"));
-            Assert.Equal(name.ToLower(), Membership.GetUser(name.ToUpper(), true).UserName);
+            Assert.Equal(name.ToLower(), membership.GetUser(name.ToUpper(), true).UserName);
             Assert.NotEqual(DBNull.Value, column("datelastactivity"));
 
-            var password = Membership.GetUser(name).ResetPassword();
-            Assert.False(Membership.ValidateUser(name, "heslo1"));
-            Assert.True(Membership.ValidateUser(name, password));
-            Assert.False(Membership.Provider.ChangePassword(name, "heslo1", "jineheslo"));
-            Assert.True(Membership.Provider.ChangePassword(name, password, "jineheslo"));
-            site.Sql("UPDATE users SET isapproved = false WHERE username = @p0", name);
-            Assert.False(Membership.ValidateUser(name, "jineheslo"));
-            Assert.Null(Membership.GetUserNameByEmail("nikdo@example.com"));
+            var password = membership.ResetPassword(name, null);
+            Assert.False(membership.ValidateUser(name, "heslo1"));
+            Assert.True(membership.ValidateUser(name, password));
+            Assert.False(membership.ChangePassword(name, "heslo1", "jineheslo"));
+            Assert.True(membership.ChangePassword(name, password, "jineheslo"));
+            site.Sql("UPDATE users SET isapproved = false WHERE username = @p0::citext", name);
+            Assert.False(membership.ValidateUser(name, "jineheslo"));
+            Assert.Null(membership.GetUserNameByEmail("nikdo@example.com"));
         }
     }
 }

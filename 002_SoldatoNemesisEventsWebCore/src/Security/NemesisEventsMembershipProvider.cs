@@ -133,7 +133,7 @@ namespace Soldato.Nemesis.Events.WebCore.Security {
             if (string.IsNullOrWhiteSpace(username)) throw new ArgumentException("Value cannot be empty or whitespace only string.", "username");
 
             // No question and answer are kept, so the answer is ignored.
-            var newPassword = Membership.GeneratePassword(Math.Max(this.MinRequiredPasswordLength, 14), this.MinRequiredNonAlphanumericCharacters);
+            var newPassword = CreateSalt().ToUrlSafeBase64String();
             SetPassword(username, newPassword);
             return newPassword;
         }
