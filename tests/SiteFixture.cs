@@ -36,7 +36,7 @@ namespace GeekCore.Tests {
 
         public SiteClient Client() { return new SiteClient(BaseUrl); }
 
-        /// <summary>The newest mail to the address: subject and body, decoded.</summary>
+        /// <summary>The newest mail to the address.</summary>
         public Mail LastMail(string to) {
             var mails = Directory.Exists(MailDir) ? new DirectoryInfo(MailDir).GetFiles("*.eml").OrderByDescending(f => f.LastWriteTimeUtc).Select(f => Mail.Parse(File.ReadAllText(f.FullName))) : new Mail[0];
             return mails.FirstOrDefault(m => m.To.IndexOf(to, StringComparison.OrdinalIgnoreCase) >= 0);
@@ -59,15 +59,12 @@ namespace GeekCore.Tests {
     }
 
     public class Mail {
-        public string To, Subject, Body;
+        public string To, Body;
 
         public static Mail Parse(string eml) {
             var parts = eml.Replace("\r\n", "\n").Split(new[] { "\n\n" }, 2, StringSplitOptions.None);
-            Func<string, string> header = n => Regex.Match(parts[0], "^" + n + ": (.*)$", RegexOptions.Multiline).Groups[1].Value;
-            var body = header("Content-Transfer-Encoding") == "base64" ? Encoding.UTF8.GetString(Convert.FromBase64String(parts[1])) : parts[1];
-            var subject = Regex.Replace(header("Subject"), @"=\?utf-8\?Q\?(.*?)\?=", m => Encoding.UTF8.GetString(
-                Regex.Matches(m.Groups[1].Value, "=([0-9A-F]{2})|.").Cast<Match>().Select(c => c.Groups[1].Success ? System.Convert.ToByte(c.Groups[1].Value, 16) : (byte)(c.Value == "_" ? ' ' : c.Value[0])).ToArray()), RegexOptions.IgnoreCase);
-            return new Mail { To = header("To"), Subject = subject, Body = body };
+            var base64 = parts[0].Contains("Content-Transfer-Encoding: base64");
+            return new Mail { To = Regex.Match(parts[0], "^To: (.*)$", RegexOptions.Multiline).Groups[1].Value, Body = base64 ? Encoding.UTF8.GetString(Convert.FromBase64String(parts[1])) : parts[1] };
         }
 
         /// <summary>The first link in the body.</summary>
