@@ -96,10 +96,10 @@ namespace Soldato.Nemesis.Gallery {
             doc.AppendChild(doc.CreateElement("file"));
             FileInfo file = new FileInfo(fileName);
 
-            var AppRootFolder = HttpContext.Current.Request.PhysicalApplicationPath.TrimEnd('\\');
+            var AppRootFolder = HttpContext.Current.Request.PhysicalApplicationPath.TrimEnd('\\', '/');
             var virtualRequestPath = HttpContext.Current.Request.AppRelativeCurrentExecutionFilePath;
             // Marks a picture whose folder is the application root, compared case-insensitively
-            // with any trailing backslash removed.
+            // with any trailing separator removed.
             var isRootFolder = AppRootFolder.Equals(file.DirectoryName.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase);
             
             // Add basic file info
