@@ -43,6 +43,17 @@ namespace Soldato.Web {
 			return route;
 		}
 
+		public static Route MapPageRoute(this RouteCollection routes, string routeName, string routeUrl, string physicalFile, bool checkPhysicalUrlAccess, object defaults) {
+			return routes.MapPageRoute(routeName, routeUrl, physicalFile, checkPhysicalUrlAccess, defaults, null);
+		}
+
+		/// <summary>
+		/// MapPageRoute with defaults and constraints given as anonymous objects, like MapHttpHandler.
+		/// </summary>
+		public static Route MapPageRoute(this RouteCollection routes, string routeName, string routeUrl, string physicalFile, bool checkPhysicalUrlAccess, object defaults, object constraints) {
+			return routes.MapPageRoute(routeName, routeUrl, physicalFile, checkPhysicalUrlAccess, new RouteValueDictionary(defaults), new RouteValueDictionary(constraints));
+		}
+
 		private class HttpHandlerRouteHandler<THandler> : IRouteHandler where THandler : IHttpHandler, new() {
 			public IHttpHandler GetHttpHandler(RequestContext requestContext) {
 				return new THandler();
