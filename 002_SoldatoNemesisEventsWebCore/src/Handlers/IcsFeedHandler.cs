@@ -25,7 +25,8 @@ namespace Soldato.Nemesis.Events.WebCore.Handlers {
                                      where e.DateBegin > DateTime.Now
                                      orderby e.DateBegin
                                      select e;
-                foreach (var ev in upcomingEvents) {
+                // Materialized first: ToICS loads each venue, which needs the connection free.
+                foreach (var ev in upcomingEvents.ToList()) {
                     context.Response.Output.Write(ev.ToICS(false, context.Request.ApplicationBaseUri() + "/events/{0}"));
                 }
             }
