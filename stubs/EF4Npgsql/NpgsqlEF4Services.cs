@@ -29,7 +29,7 @@ namespace EF4Npgsql {
         protected override DbCommandDefinition CreateDbCommandDefinition(DbProviderManifest providerManifest, DbCommandTree commandTree) {
             var cmd = new NpgsqlCommand();
             cmd.CommandText = SqlGenerator.Generate(commandTree, cmd.Parameters);
-            return CreateCommandDefinition(cmd);
+            return CreateCommandDefinition(new BufferedCommand(cmd));
         }
     }
 

@@ -25,8 +25,7 @@ namespace Soldato.Nemesis.Events.WebCore.Handlers {
                                      where e.DateBegin > DateTime.Now
                                      orderby e.DateBegin
                                      select e;
-                // Materialized first: ToICS loads each venue, which needs the connection free.
-                foreach (var ev in upcomingEvents.ToList()) {
+                foreach (var ev in upcomingEvents) {
                     context.Response.Output.Write(ev.ToICS(false, context.Request.ApplicationBaseUri() + "/events/{0}"));
                 }
             }
