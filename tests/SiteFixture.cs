@@ -96,11 +96,11 @@ namespace GeekCore.Tests {
         public string Post(string button, params string[] fields) {
             var form = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"[^>]*>(.*?)</form>", RegexOptions.Singleline);
             var values = new List<KeyValuePair<string, string>>();
-            foreach (Match m in Regex.Matches(form.Groups[2].Value, @"<(input|textarea|select)\b([^>]*)>(.*?</(textarea|select)>)?", RegexOptions.Singleline)) {
+            foreach (Match m in Regex.Matches(form.Groups[2].Value, @"<(input|textarea|select)\b([^>]*)>(.*?</\1>)?", RegexOptions.Singleline)) {
                 string name = Attr(m.Groups[2].Value, "name"), type = Attr(m.Groups[2].Value, "type") ?? "text";
                 if (name == null || type == "submit" || type == "image" || ((type == "checkbox" || type == "radio") && !m.Groups[2].Value.Contains("checked"))) continue;
                 var value = m.Groups[1].Value == "input" ? Attr(m.Groups[2].Value, "value") ?? (type == "checkbox" ? "on" : "")
-                    : m.Groups[1].Value == "textarea" ? WebUtility.HtmlDecode(Regex.Replace(m.Groups[3].Value, "</textarea>$", ""))
+                    : m.Groups[1].Value == "textarea" ? WebUtility.HtmlDecode(Regex.Replace(m.Groups[3].Value, "^\r?\n|</textarea>$", ""))
                     : Regex.Matches(m.Groups[3].Value, "<option([^>]*)>").Cast<Match>().OrderBy(o => o.Value.Contains("selected") ? 0 : 1).Select(o => Attr(o.Groups[1].Value, "value")).FirstOrDefault() ?? "";
                 values.Add(new KeyValuePair<string, string>(name, value));
             }

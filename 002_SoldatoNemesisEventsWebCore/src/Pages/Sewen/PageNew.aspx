@@ -8,7 +8,7 @@
             <p>Text:<br /><asp:TextBox ID="BodyTextBox" runat="server" Text='<%# Bind("Body") %>' TextMode="MultiLine" Rows="20" Columns="80" />
                 <asp:RequiredFieldValidator runat="server" ControlToValidate="BodyTextBox" Text="Zadejte text stránky." /></p>
             <p>Komentář:<br /><asp:TextBox ID="CommentTextBox" runat="server" Text='<%# Bind("Comment") %>' Columns="80" /></p>
-            <p><asp:Button runat="server" CommandName="Insert" Text="Vytvořit" /></p>
+            <p><asp:Button ID="SaveButton" runat="server" CommandName="Insert" Text="Vytvořit" /></p>
         </InsertItemTemplate>
     </asp:FormView>
     <asp:ObjectDataSource ID="PageObjectDataSource" runat="server" TypeName="Soldato.Sewen.PageStoreManager" DataObjectTypeName="Soldato.Sewen.SewenPage" SelectMethod="LoadPage" InsertMethod="SavePage">

@@ -3,6 +3,6 @@
     <h1>Pískoviště</h1>
     <p>Zde si můžete vyzkoušet wiki syntaxi; nic se neukládá.</p>
     <asp:TextBox ID="BodyTextBoxHtml" runat="server" TextMode="MultiLine" Rows="15" Columns="80" />
-    <p><asp:Button runat="server" Text="Náhled" /></p>
+    <p><asp:Button ID="PreviewButton" runat="server" Text="Náhled" /></p>
     <nemesis:WikiMarkup ID="WikiMarkupSandbox" runat="server" />
 </asp:Content>
