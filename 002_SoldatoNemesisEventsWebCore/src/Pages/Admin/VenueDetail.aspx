@@ -1,0 +1,46 @@
+<%@ Page Title="Místo konání" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Admin.VenueDetail" %>
+<asp:Content ContentPlaceHolderID="MainCPH" runat="server">
+    <p><a href="<%= ResolveUrl("~/admin/venues") %>">Zpět na seznam míst</a></p>
+    <% if (RouteData.Values["id"] == null) { %>
+    <h1>Nové místo</h1>
+    <asp:FormView ID="FormViewNew" runat="server" DataSourceID="EntityDataSourceItem" DefaultMode="Insert" RenderOuterTable="false">
+        <InsertItemTemplate>
+            <p>
+                <asp:Label runat="server" AssociatedControlID="NameTextBox" Text="Název:" /><br />
+                <asp:TextBox ID="NameTextBox" runat="server" Columns="40" Text='<%# Bind("Name") %>' />
+                <asp:RequiredFieldValidator runat="server" ControlToValidate="NameTextBox" Display="Dynamic" Text="Zadejte název." />
+            </p>
+            <p>
+                <asp:Label runat="server" AssociatedControlID="AreaList" Text="Oblast:" /><br />
+                <asp:DropDownList ID="AreaList" runat="server" DataSourceID="EntityDataSourceList" DataTextField="Name" DataValueField="AreaId" SelectedValue='<%# Bind("AreaId") %>' />
+            </p>
+            <p><asp:Button runat="server" CommandName="Insert" Text="Vytvořit" /></p>
+        </InsertItemTemplate>
+    </asp:FormView>
+    <% } else { %>
+    <h1>Místo konání</h1>
+    <asp:FormView ID="FormViewItem" runat="server" DataSourceID="EntityDataSourceItem" DataKeyNames="VenueId" DefaultMode="Edit" RenderOuterTable="false">
+        <EditItemTemplate>
+            <p>
+                <asp:Label runat="server" AssociatedControlID="NameTextBox" Text="Název:" /><br />
+                <asp:TextBox ID="NameTextBox" runat="server" Columns="40" Text='<%# Bind("Name") %>' />
+                <asp:RequiredFieldValidator runat="server" ControlToValidate="NameTextBox" Display="Dynamic" Text="Zadejte název." />
+            </p>
+            <p>
+                <asp:Label runat="server" AssociatedControlID="AreaList" Text="Oblast:" /><br />
+                <asp:DropDownList ID="AreaList" runat="server" DataSourceID="EntityDataSourceList" DataTextField="Name" DataValueField="AreaId" SelectedValue='<%# Bind("AreaId") %>' />
+            </p>
+            <p><asp:Button runat="server" CommandName="Update" Text="Uložit" /></p>
+        </EditItemTemplate>
+        <EmptyDataTemplate><p>Místo nebylo nalezeno.</p></EmptyDataTemplate>
+    </asp:FormView>
+    <% } %>
+    <asp:EntityDataSource ID="EntityDataSourceItem" runat="server" ConnectionString="name=NemesisEventsEntities"
+        DefaultContainerName="NemesisEventsEntities" EntitySetName="Venues" Where="it.VenueId = @id" EnableInsert="true" EnableUpdate="true">
+        <WhereParameters>
+            <asp:RouteParameter Name="id" RouteKey="id" Type="Int32" />
+        </WhereParameters>
+    </asp:EntityDataSource>
+    <asp:EntityDataSource ID="EntityDataSourceList" runat="server" ConnectionString="name=NemesisEventsEntities"
+        DefaultContainerName="NemesisEventsEntities" EntitySetName="Areas" OrderBy="it.Name" />
+</asp:Content>
