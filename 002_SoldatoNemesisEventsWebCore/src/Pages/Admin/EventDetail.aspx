@@ -1,5 +1,4 @@
 <%@ Page Title="Akce" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Admin.EventDetail" %>
-<%@ Register TagPrefix="nec" Namespace="Soldato.Nemesis.Events.WebCore.Controls" Assembly="Soldato.Nemesis.Events.WebCore" %>
 <asp:Content ContentPlaceHolderID="MainCPH" runat="server">
     <p><a href="<%= ResolveUrl("~/admin/events") %>">Zpět na seznam akcí</a></p>
     <asp:FormView ID="FormViewEvent" runat="server" DataSourceID="EntityDataSourceEvent" DataKeyNames="EventId" DefaultMode="Edit" RenderOuterTable="false">
@@ -16,7 +15,7 @@
             </p>
             <p>
                 <asp:Label runat="server" AssociatedControlID="DateBeginTextBox" Text="Začátek:" /><br />
-                <nec:DateTimeTextBox ID="DateBeginTextBox" runat="server" Columns="20" Text='<%# Bind("DateBegin", "{0:d} {0:t}") %>' />
+                <nemesis:DateTimeTextBox ID="DateBeginTextBox" runat="server" Columns="20" Text='<%# Bind("DateBegin", "{0:d} {0:t}") %>' />
                 <asp:RequiredFieldValidator runat="server" ControlToValidate="DateBeginTextBox" Display="Dynamic" Text="Zadejte datum a čas začátku." />
             </p>
             <p>

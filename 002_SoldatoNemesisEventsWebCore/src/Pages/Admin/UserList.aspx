@@ -4,7 +4,7 @@
     <p><a href="<%= ResolveUrl("~/admin/users/mailing") %>">Hromadná zpráva uživatelům</a></p>
     <asp:Panel runat="server" DefaultButton="ButtonSearch">
         <asp:TextBox ID="TextBoxQuery" runat="server" Columns="30" />
-        <asp:IconLinkButton ID="ButtonSearch" runat="server" Text="Hledat" OnClick="ButtonSearch_Click" />
+        <soldato:IconLinkButton ID="ButtonSearch" runat="server" Text="Hledat" OnClick="ButtonSearch_Click" />
     </asp:Panel>
     <asp:ListView ID="ListViewUsers" runat="server" DataSourceID="EntityDataSourceUsers">
         <LayoutTemplate>

@@ -1,11 +1,10 @@
 <%@ Page Title="Nová akce" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Org.EventNew" %>
-<%@ Register TagPrefix="nec" Namespace="Soldato.Nemesis.Events.WebCore.Controls" Assembly="Soldato.Nemesis.Events.WebCore" %>
 <asp:Content ContentPlaceHolderID="MainCPH" runat="server">
     <h1>Nová akce</h1>
     <asp:MultiView ID="MultiViewPage" runat="server" ActiveViewIndex="0">
         <asp:View ID="ViewForm" runat="server">
             <asp:FormView ID="PageFormView" runat="server" DataSourceID="PageObjectDataSource" RenderOuterTable="false">
-                <ItemTemplate><nec:WikiMarkup runat="server" Text='<%# Eval("Body") %>' /></ItemTemplate>
+                <ItemTemplate><nemesis:WikiMarkup runat="server" Text='<%# Eval("Body") %>' /></ItemTemplate>
             </asp:FormView>
             <asp:ObjectDataSource ID="PageObjectDataSource" runat="server" TypeName="Soldato.Sewen.PageStoreManager" SelectMethod="LoadPage">
                 <SelectParameters>
@@ -25,7 +24,7 @@
             </p>
             <p>
                 <asp:Label runat="server" AssociatedControlID="DateBeginTextBox" Text="Začátek (např. 24. 12. 2030 18:00):" /><br />
-                <nec:DateTimeTextBox ID="DateBeginTextBox" runat="server" Columns="20" />
+                <nemesis:DateTimeTextBox ID="DateBeginTextBox" runat="server" Columns="20" />
                 <asp:RequiredFieldValidator runat="server" ControlToValidate="DateBeginTextBox" Display="Dynamic" Text="Zadejte datum a čas začátku." />
             </p>
             <p>
