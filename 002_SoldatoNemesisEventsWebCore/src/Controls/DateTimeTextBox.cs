@@ -1,9 +1,8 @@
-using System;
 using System.Web.UI.WebControls;
 
 namespace Soldato.Nemesis.Events.WebCore.Controls {
     /// <summary>
-    /// Text box for a date and time; the pages read its Text and parse it in the current culture.
+    /// A text box for a date and time written in the current culture's format; the page parses its Text.
     /// </summary>
     public class DateTimeTextBox : TextBox {
     }
