@@ -8,9 +8,9 @@
             <p>
                 <asp:Label runat="server" AssociatedControlID="NameTextBox" Text="Název:" /><br />
                 <asp:TextBox ID="NameTextBox" runat="server" Columns="40" Text='<%# Bind("Name") %>' />
-                <asp:RequiredFieldValidator runat="server" ControlToValidate="NameTextBox" Display="Dynamic" Text="Zadejte název." />
+                <asp:RequiredFieldValidator runat="server" ControlToValidate="NameTextBox" Display="Dynamic" ValidationGroup="New" Text="Zadejte název." />
             </p>
-            <p><asp:Button runat="server" CommandName="Insert" Text="Vytvořit" /></p>
+            <p><asp:Button ID="ButtonInsert" runat="server" CommandName="Insert" ValidationGroup="New" Text="Vytvořit" /></p>
         </InsertItemTemplate>
     </asp:FormView>
     <% } else { %>
@@ -20,11 +20,10 @@
             <p>
                 <asp:Label runat="server" AssociatedControlID="NameTextBox" Text="Název:" /><br />
                 <asp:TextBox ID="NameTextBox" runat="server" Columns="40" Text='<%# Bind("Name") %>' />
-                <asp:RequiredFieldValidator runat="server" ControlToValidate="NameTextBox" Display="Dynamic" Text="Zadejte název." />
+                <asp:RequiredFieldValidator runat="server" ControlToValidate="NameTextBox" Display="Dynamic" ValidationGroup="Edit" Text="Zadejte název." />
             </p>
-            <p><asp:Button runat="server" CommandName="Update" Text="Uložit" /></p>
+            <p><asp:Button ID="ButtonUpdate" runat="server" CommandName="Update" ValidationGroup="Edit" Text="Uložit" /></p>
         </EditItemTemplate>
-        <EmptyDataTemplate><p>Oblast nebyla nalezena.</p></EmptyDataTemplate>
     </asp:FormView>
     <% } %>
     <asp:EntityDataSource ID="EntityDataSourceItem" runat="server" ConnectionString="name=NemesisEventsEntities"

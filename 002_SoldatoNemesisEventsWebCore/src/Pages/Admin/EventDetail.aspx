@@ -41,9 +41,8 @@
                 <asp:Label runat="server" AssociatedControlID="DescriptionTextBox" Text="Popis:" /><br />
                 <asp:TextBox ID="DescriptionTextBox" runat="server" TextMode="MultiLine" Rows="10" Columns="60" Text='<%# Bind("Description") %>' />
             </p>
-            <p><asp:Button runat="server" CommandName="Update" Text="Uložit" /></p>
+            <p><asp:Button ID="ButtonUpdate" runat="server" CommandName="Update" Text="Uložit" /></p>
         </EditItemTemplate>
-        <EmptyDataTemplate><p>Akce nebyla nalezena.</p></EmptyDataTemplate>
     </asp:FormView>
     <asp:EntityDataSource ID="EntityDataSourceEvent" runat="server" ConnectionString="name=NemesisEventsEntities"
         DefaultContainerName="NemesisEventsEntities" EntitySetName="Events" Where="it.EventId = @id" EnableUpdate="true">

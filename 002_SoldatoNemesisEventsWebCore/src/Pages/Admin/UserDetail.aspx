@@ -29,9 +29,8 @@
                 <asp:CheckBox ID="SendDailyCheckBox" runat="server" Text="Denní přehled" Checked='<%# Bind("SendDailyMessages") %>' /><br />
                 <asp:CheckBox ID="SendWeeklyCheckBox" runat="server" Text="Týdenní přehled" Checked='<%# Bind("SendWeeklyMessages") %>' />
             </p>
-            <p><asp:Button runat="server" CommandName="Update" Text="Uložit" /></p>
+            <p><asp:Button ID="ButtonUpdate" runat="server" CommandName="Update" Text="Uložit" /></p>
         </EditItemTemplate>
-        <EmptyDataTemplate><p>Uživatel nebyl nalezen.</p></EmptyDataTemplate>
     </asp:FormView>
     <asp:EntityDataSource ID="EntityDataSourceUser" runat="server" ConnectionString="name=NemesisEventsEntities"
         DefaultContainerName="NemesisEventsEntities" EntitySetName="Users" Where="it.UserName = @username" EnableUpdate="true">

@@ -4,7 +4,7 @@
     <p><a href="<%= ResolveUrl("~/admin/users/mailing") %>">Hromadná zpráva uživatelům</a></p>
     <asp:Panel runat="server" DefaultButton="ButtonSearch">
         <asp:TextBox ID="TextBoxQuery" runat="server" Columns="30" />
-        <soldato:IconLinkButton ID="ButtonSearch" runat="server" Text="Hledat" OnClick="ButtonSearch_Click" />
+        <soldato:IconLinkButton ID="ButtonSearch" runat="server" IconName="search" Text="Hledat" OnClick="ButtonSearch_Click" />
     </asp:Panel>
     <asp:ListView ID="ListViewUsers" runat="server" DataSourceID="EntityDataSourceUsers">
         <LayoutTemplate>
@@ -26,7 +26,7 @@
     </asp:ListView>
     <asp:EntityDataSource ID="EntityDataSourceUsers" runat="server" ConnectionString="name=NemesisEventsEntities"
         DefaultContainerName="NemesisEventsEntities" EntitySetName="Users" OrderBy="it.UserName"
-        Where="it.UserName LIKE '%' + @Query + '%' OR it.DisplayName LIKE '%' + @Query + '%' OR it.Email LIKE '%' + @Query + '%'">
+        Where="it.UserName LIKE '%' + @Query + '%' OR ToLower(it.DisplayName) LIKE '%' + ToLower(@Query) + '%' OR it.Email LIKE '%' + @Query + '%'">
         <WhereParameters>
             <asp:QueryStringParameter Name="Query" QueryStringField="Query" Type="String" DefaultValue="" ConvertEmptyStringToNull="false" />
         </WhereParameters>

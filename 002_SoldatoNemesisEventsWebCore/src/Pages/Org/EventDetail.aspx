@@ -7,7 +7,6 @@
                 registrováno: <%# Eval("UsersRegistered.Count") %>,
                 <a href="<%# ResolveUrl("~/events/" + Eval("EventId")) %>">veřejná stránka akce</a></p>
         </ItemTemplate>
-        <EmptyDataTemplate><p>Akce nebyla nalezena.</p></EmptyDataTemplate>
     </asp:FormView>
     <asp:EntityDataSource ID="EntityDataSourceEvent" runat="server" ConnectionString="name=NemesisEventsEntities"
         DefaultContainerName="NemesisEventsEntities" EntitySetName="Events" Include="Venue, UsersRegistered" Where="it.EventId = @id">
