@@ -6,7 +6,7 @@
         <asp:TextBox ID="TextBoxQuery" runat="server" Columns="30" />
         <soldato:IconLinkButton ID="ButtonSearch" runat="server" IconName="search" Text="Hledat" OnClick="ButtonSearch_Click" />
     </asp:Panel>
-    <asp:ListView ID="ListViewUsers" runat="server" DataSourceID="EntityDataSourceUsers">
+    <asp:ListView ID="ListViewUsers" runat="server" DataSourceID="EntityDataSourceUsers" EnableViewState="false">
         <LayoutTemplate>
             <table class="users">
                 <tr><th>Uživatel</th><th>Jméno</th><th>E-mail</th><th>Schválen</th><th>Role</th></tr>
