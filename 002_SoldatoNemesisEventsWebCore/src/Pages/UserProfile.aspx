@@ -1,0 +1,17 @@
+<%@ Page Title="Profil uživatele" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" Inherits="Soldato.Nemesis.Events.WebCore.Pages.UserProfile" %>
+<asp:Content ContentPlaceHolderID="MainCPH" runat="server">
+    <asp:FormView runat="server" DataSourceID="EntityDataSourceUser" RenderOuterTable="false">
+        <ItemTemplate>
+            <h1><%#: Eval("DisplayName") %></h1>
+            <p class="comment"><%#: Eval("Comment") %></p>
+            <p><a href="<%# ResolveUrl("~/profiles/" + Eval("UserName") + "/message") %>">Poslat zprávu</a></p>
+        </ItemTemplate>
+        <EmptyDataTemplate><p>Uživatel nebyl nalezen.</p></EmptyDataTemplate>
+    </asp:FormView>
+    <asp:EntityDataSource ID="EntityDataSourceUser" runat="server" ConnectionString="name=NemesisEventsEntities"
+        DefaultContainerName="NemesisEventsEntities" EntitySetName="Users" Where="it.UserName = @username AND it.IsApproved">
+        <WhereParameters>
+            <asp:RouteParameter Name="username" RouteKey="username" Type="String" />
+        </WhereParameters>
+    </asp:EntityDataSource>
+</asp:Content>
