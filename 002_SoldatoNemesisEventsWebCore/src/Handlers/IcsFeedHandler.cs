@@ -16,9 +16,9 @@ namespace Soldato.Nemesis.Events.WebCore.Handlers {
 
         public void ProcessRequest(HttpContext context) {
             var sb = new StringBuilder();
-            sb.AppendLine("BEGIN:VCALENDAR");
-            sb.AppendLine("VERSION:2.0");
-            sb.AppendLine("PRODID:-//GeekCore//Events//CS");
+            sb.Append("BEGIN:VCALENDAR\r\n");
+            sb.Append("VERSION:2.0\r\n");
+            sb.Append("PRODID:-//GeekCore//Kalendar akci//CS\r\n");
             using (NemesisEventsEntities ne = new NemesisEventsEntities()) {
                 // The same upcoming events as the RSS feed, earliest first
                 var upcomingEvents = from e in ne.Events
@@ -30,7 +30,7 @@ namespace Soldato.Nemesis.Events.WebCore.Handlers {
                     sb.Append(ev.ToICS(false, context.Request.ApplicationBaseUri() + "/events/{0}"));
                 }
             }
-            sb.AppendLine("END:VCALENDAR");
+            sb.Append("END:VCALENDAR\r\n");
 
             // Send calendar
             context.Response.ContentType = "text/calendar;charset=\"UTF-8\"";

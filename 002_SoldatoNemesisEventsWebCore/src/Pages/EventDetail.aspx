@@ -2,26 +2,26 @@
 <asp:Content ContentPlaceHolderID="MainCPH" runat="server">
     <asp:FormView ID="FormViewEvent" runat="server" DataSourceID="EntityDataSourceEvent" DataKeyNames="EventId" OnItemCommand="FormViewEvent_ItemCommand" RenderOuterTable="false">
         <ItemTemplate>
-            <h1><%#: Eval("Name") %></h1>
+            <h1><%# Server.HtmlEncode((string)Eval("Name")) %></h1>
             <dl>
                 <dt>Začátek</dt>
-                <dd><asp:DateLabel runat="server" DateValue='<%# Eval("DateBegin") %>' Text="{0:D} {0:t}" TodayText="dnes {0:t}" TomorrowText="zítra {0:t}" YesterdayText="včera {0:t}" /></dd>
+                <dd><soldato:DateLabel runat="server" DateValue='<%# Eval("DateBegin") %>' Text="{0:D} {0:t}" TodayText="dnes {0:t}" TomorrowText="zítra {0:t}" YesterdayText="včera {0:t}" /></dd>
                 <dt>Místo</dt>
-                <dd><%#: Eval("Venue.Name") %> (<%#: Eval("Venue.Area.Name") %>)</dd>
+                <dd><%# Server.HtmlEncode((string)Eval("Venue.Name")) %> (<%# Server.HtmlEncode((string)Eval("Venue.Area.Name")) %>)</dd>
                 <dt>Pořadatel</dt>
-                <dd><%#: Eval("Organizer") %></dd>
+                <dd><%# Server.HtmlEncode((string)Eval("Organizer")) %></dd>
             </dl>
-            <div class="description"><%#: Eval("Description") %></div>
+            <nemesis:WikiMarkup runat="server" CssClass="description" Text='<%# Eval("Description") %>' />
             <h2>Registrovaní účastníci</h2>
             <asp:Repeater runat="server" DataSource='<%# Eval("UsersRegistered") %>'>
                 <HeaderTemplate><ul class="registered"></HeaderTemplate>
-                <ItemTemplate><li><a href="<%# ResolveUrl("~/profiles/" + Eval("UserName")) %>"><%#: Eval("DisplayName") %></a></li></ItemTemplate>
+                <ItemTemplate><li><a href="<%# ResolveUrl("~/profiles/" + Eval("UserName")) %>"><%# Server.HtmlEncode((string)Eval("DisplayName")) %></a></li></ItemTemplate>
                 <FooterTemplate></ul></FooterTemplate>
             </asp:Repeater>
             <asp:PlaceHolder runat="server" Visible='<%# Request.IsAuthenticated %>'>
                 <p>
-                    <asp:Button runat="server" CommandName="Registration" Text="Registrovat se" />
-                    <asp:Button runat="server" CommandName="CancelRegistration" Text="Zrušit registraci" />
+                    <asp:Button ID="ButtonRegistration" runat="server" CommandName="Registration" Text="Registrovat se" />
+                    <asp:Button ID="ButtonCancelRegistration" runat="server" CommandName="CancelRegistration" Text="Zrušit registraci" />
                 </p>
             </asp:PlaceHolder>
             <p><a href="<%# ResolveUrl("~/events/" + Eval("EventId") + "/event.ics") %>">Přidat do kalendáře (iCalendar)</a></p>

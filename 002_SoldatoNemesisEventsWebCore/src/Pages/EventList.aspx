@@ -10,10 +10,10 @@
         </LayoutTemplate>
         <ItemTemplate>
             <tr>
-                <td><asp:DateLabel runat="server" DateValue='<%# Eval("DateBegin") %>' Text="{0:d} {0:t}" TodayText="dnes {0:t}" TomorrowText="zítra {0:t}" YesterdayText="včera {0:t}" /></td>
-                <td><a href="<%# ResolveUrl("~/events/" + Eval("EventId")) %>"><%#: Eval("Name") %></a></td>
-                <td><%#: Eval("Venue.Name") %></td>
-                <td><%#: Eval("Venue.Area.Name") %></td>
+                <td><soldato:DateLabel runat="server" DateValue='<%# Eval("DateBegin") %>' Text="{0:d} {0:t}" TodayText="dnes {0:t}" TomorrowText="zítra {0:t}" YesterdayText="včera {0:t}" /></td>
+                <td><a href="<%# ResolveUrl("~/events/" + Eval("EventId")) %>"><%# Server.HtmlEncode((string)Eval("Name")) %></a></td>
+                <td><%# Server.HtmlEncode((string)Eval("Venue.Name")) %></td>
+                <td><%# Server.HtmlEncode((string)Eval("Venue.Area.Name")) %></td>
             </tr>
         </ItemTemplate>
         <EmptyDataTemplate><p>Žádné akce nejsou k dispozici.</p></EmptyDataTemplate>

@@ -2,8 +2,8 @@
 <asp:Content ContentPlaceHolderID="MainCPH" runat="server">
     <asp:FormView runat="server" DataSourceID="EntityDataSourceUser" RenderOuterTable="false">
         <ItemTemplate>
-            <h1><%#: Eval("DisplayName") %></h1>
-            <p class="comment"><%#: Eval("Comment") %></p>
+            <h1><%# Server.HtmlEncode((string)Eval("DisplayName")) %></h1>
+            <p class="comment"><%# Server.HtmlEncode((string)Eval("Comment")) %></p>
             <p><a href="<%# ResolveUrl("~/profiles/" + Eval("UserName") + "/message") %>">Poslat zprávu</a></p>
         </ItemTemplate>
         <EmptyDataTemplate><p>Uživatel nebyl nalezen.</p></EmptyDataTemplate>

@@ -11,9 +11,9 @@
         </LayoutTemplate>
         <ItemTemplate>
             <tr>
-                <td><asp:DateLabel runat="server" DateValue='<%# Eval("DateBegin") %>' Text="{0:d} {0:t}" TodayText="dnes {0:t}" TomorrowText="zítra {0:t}" YesterdayText="včera {0:t}" /></td>
-                <td><a href="<%# ResolveUrl("~/events/" + Eval("EventId")) %>"><%#: Eval("Name") %></a></td>
-                <td><%#: Eval("VenueName") %></td>
+                <td><soldato:DateLabel runat="server" DateValue='<%# Eval("DateBegin") %>' Text="{0:d} {0:t}" TodayText="dnes {0:t}" TomorrowText="zítra {0:t}" YesterdayText="včera {0:t}" /></td>
+                <td><a href="<%# ResolveUrl("~/events/" + Eval("EventId")) %>"><%# Server.HtmlEncode((string)Eval("Name")) %></a></td>
+                <td><%# Server.HtmlEncode((string)Eval("VenueName")) %></td>
                 <td><%# Eval("RegCount") %></td>
             </tr>
         </ItemTemplate>
@@ -29,9 +29,9 @@
         </LayoutTemplate>
         <ItemTemplate>
             <tr>
-                <td><asp:DateLabel runat="server" DateValue='<%# Eval("DateBegin") %>' Text="{0:d} {0:t}" TodayText="dnes {0:t}" TomorrowText="zítra {0:t}" YesterdayText="včera {0:t}" /></td>
-                <td><a href="<%# ResolveUrl("~/events/" + Eval("EventId")) %>"><%#: Eval("Name") %></a></td>
-                <td><%#: Eval("VenueName") %></td>
+                <td><soldato:DateLabel runat="server" DateValue='<%# Eval("DateBegin") %>' Text="{0:d} {0:t}" TodayText="dnes {0:t}" TomorrowText="zítra {0:t}" YesterdayText="včera {0:t}" /></td>
+                <td><a href="<%# ResolveUrl("~/events/" + Eval("EventId")) %>"><%# Server.HtmlEncode((string)Eval("Name")) %></a></td>
+                <td><%# Server.HtmlEncode((string)Eval("VenueName")) %></td>
                 <td><%# Eval("RegCount") %></td>
             </tr>
         </ItemTemplate>
