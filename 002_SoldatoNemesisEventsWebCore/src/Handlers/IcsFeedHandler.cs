@@ -1,11 +1,13 @@
 using System;
 using System.Linq;
-using System.Text;
 using System.Web;
 using Soldato.Nemesis.Events.Data;
 using Soldato.Web;
 
 namespace Soldato.Nemesis.Events.WebCore.Handlers {
+    /// <summary>
+    /// All upcoming events, earliest first, as one iCalendar.
+    /// </summary>
     public class IcsFeedHandler : IHttpHandler {
 
         public bool IsReusable {
@@ -15,27 +17,19 @@ namespace Soldato.Nemesis.Events.WebCore.Handlers {
         }
 
         public void ProcessRequest(HttpContext context) {
-            var sb = new StringBuilder();
-            sb.Append("BEGIN:VCALENDAR\r\n");
-            sb.Append("VERSION:2.0\r\n");
-            sb.Append("PRODID:-//GeekCore//Kalendar akci//CS\r\n");
-            using (NemesisEventsEntities ne = new NemesisEventsEntities()) {
-                // The same upcoming events as the RSS feed, earliest first
+            context.Response.ContentType = "text/calendar;charset=\"UTF-8\"";
+            context.Response.Charset = "UTF-8";
+            context.Response.Output.Write("BEGIN:VCALENDAR\r\nVERSION:2.0\r\nPRODID:-//GeekCore//Kalendar akci//CS\r\n");
+            using (var ne = new NemesisEventsEntities()) {
                 var upcomingEvents = from e in ne.Events
                                      where e.DateBegin > DateTime.Now
                                      orderby e.DateBegin
                                      select e;
-
                 foreach (var ev in upcomingEvents) {
-                    sb.Append(ev.ToICS(false, context.Request.ApplicationBaseUri() + "/events/{0}"));
+                    context.Response.Output.Write(ev.ToICS(false, context.Request.ApplicationBaseUri() + "/events/{0}"));
                 }
             }
-            sb.Append("END:VCALENDAR\r\n");
-
-            // Send calendar
-            context.Response.ContentType = "text/calendar;charset=\"UTF-8\"";
-            context.Response.Charset = "UTF-8";
-            context.Response.Output.Write(sb.ToString());
+            context.Response.Output.Write("END:VCALENDAR\r\n");
         }
     }
 }
