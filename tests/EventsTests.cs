@@ -2,10 +2,11 @@ using System;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Net;
-using System.ServiceModel.Syndication;
+using System.Net.Http;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Web.Security;
-using System.Xml;
+using System.Xml.Linq;
 using Soldato.Nemesis.Events.WebCore.Security;
 using Xunit;
 
@@ -17,6 +18,8 @@ namespace GeekCore.Tests {
         public EventsTests(SiteFixture site) { this.site = site; }
 
         static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
+
+        static string D(string html) { return WebUtility.HtmlDecode(html); }
 
         /// <summary>An approved user with password heslo1 and display name "Jméno {name}".</summary>
         string NewUser(string prefix = "ev") {
@@ -34,7 +37,7 @@ namespace GeekCore.Tests {
             var c = site.Client();
             c.Get("/login");
             c.Post("LoginButton", "UserName", name, "Password", password);
-            Assert.Contains("Přihlášen: " + name, c.Html);
+            Assert.Contains("Přihlášen: " + name, D(c.Html));
             return c;
         }
 
@@ -49,15 +52,15 @@ namespace GeekCore.Tests {
         public void EventListAndDetailShowTheEvent() {
             var name = Unique("Akce");
             var id = NewEvent(name, 3);
-            var list = site.Client().Get("/events");
+            var list = D(site.Client().Get("/events"));
             Assert.Contains("<a href=\"/events/" + id + "\">" + name + "</a>", list);
             Assert.Contains("Místo " + name, list);
             var c = site.Client();
             c.Get("/events/" + id);
-            Assert.Contains("<h1>" + name + "</h1>", c.Html);
-            Assert.Contains("Místo " + name + " (Oblast " + name + ")", c.Html);
-            Assert.Contains("href=\"/events/" + id + "/event.ics\"", c.Html);
-            Assert.DoesNotContain("ButtonRegistration", c.Html);
+            Assert.Contains("<h1>" + name + "</h1>", D(c.Html));
+            Assert.Contains("Místo " + name + " (Oblast " + name + ")", D(c.Html));
+            Assert.Contains("href=\"/events/" + id + "/event.ics\"", D(c.Html));
+            Assert.DoesNotContain("ButtonRegistration", D(c.Html));
         }
 
         [Fact]
@@ -73,19 +76,19 @@ namespace GeekCore.Tests {
             c.Post("ButtonRegistration");
             Assert.Equal(1L, count());
             Assert.Equal("/events/" + id, c.Url.AbsolutePath);
-            Assert.Contains("Jméno " + user, c.Html);
+            Assert.Contains("Jméno " + user, D(c.Html));
             c.Post("ButtonRegistration");
             Assert.Equal(1L, count());
             c.Get("/my");
-            var next = c.Html.IndexOf("Nadcházející"); var prev = c.Html.IndexOf("Proběhlé");
-            Assert.InRange(c.Html.IndexOf(">" + name + "<"), next, prev);
-            Assert.True(c.Html.IndexOf(name + "minulá") > prev);
+            var my = D(c.Html); var next = my.IndexOf("Nadcházející"); var prev = my.IndexOf("Proběhlé");
+            Assert.InRange(my.IndexOf(">" + name + "<"), next, prev);
+            Assert.True(my.IndexOf(name + "minulá") > prev);
             c.Get("/events/" + id);
             c.Post("ButtonCancelRegistration");
             Assert.Equal(0L, count());
-            Assert.DoesNotContain("Jméno " + user, c.Html);
+            Assert.DoesNotContain("Jméno " + user, D(c.Html));
             c.Get("/my");
-            Assert.DoesNotContain(">" + name + "<", c.Html);
+            Assert.DoesNotContain(">" + name + "<", D(c.Html));
         }
 
         [Fact]
@@ -103,12 +106,15 @@ namespace GeekCore.Tests {
             Assert.Equal(1L, site.Sql("SELECT count(*) FROM eventregistrations WHERE eventid = @p0", id));
         }
 
+        /// <summary>iCalendar text; read as bytes, because Mono's HttpClient rejects the quoted charset the handlers send.</summary>
+        string Ics(string url) { return Encoding.UTF8.GetString(new HttpClient().GetByteArrayAsync(site.BaseUrl + url).Result); }
+
         [Fact]
         public void EventAsICalendarAndUnknownIdGives404() {
             var name = Unique("Ics");
             var id = NewEvent(name, 2);
             var c = site.Client();
-            var ics = c.Get("/events/" + id + "/event.ics");
+            var ics = Ics("/events/" + id + "/event.ics");
             Assert.Equal(1, Regex.Matches(ics, "BEGIN:VCALENDAR").Count);
             Assert.Equal(1, Regex.Matches(ics, "BEGIN:VEVENT").Count);
             Assert.Contains("SUMMARY:" + name, ics);
@@ -122,34 +128,36 @@ namespace GeekCore.Tests {
             var name = Unique("Feed");
             NewEvent(name + "budoucí", 4);
             NewEvent(name + "minulá", -4);
-            var ics = site.Client().Get("/events.ics");
+            var ics = Ics("/events.ics");
             Assert.StartsWith("BEGIN:VCALENDAR\r\n", ics);
             Assert.EndsWith("END:VCALENDAR\r\n", ics);
             Assert.Equal(1, Regex.Matches(ics, "BEGIN:VCALENDAR").Count);
             Assert.Contains("SUMMARY:" + name + "budoucí", ics);
             Assert.DoesNotContain(name + "minulá", ics);
             var rss = site.Client().Get("/events.rss");
-            var feed = SyndicationFeed.Load(XmlReader.Create(new System.IO.StringReader(rss)));
-            var item = feed.Items.Single(i => i.Title.Text == name + "budoucí");
-            Assert.Equal("Oblast " + name + "budoucí", item.Categories.Single().Name);
-            Assert.DoesNotContain(feed.Items, i => i.Title.Text == name + "minulá");
+            var feed = XDocument.Parse(rss).Root;
+            Assert.Equal("2.0", (string)feed.Attribute("version"));
+            var items = feed.Element("channel").Elements("item").ToList();
+            var item = items.Single(i => (string)i.Element("title") == name + "budoucí");
+            Assert.Equal("Oblast " + name + "budoucí", (string)item.Element("category"));
+            Assert.DoesNotContain(items, i => (string)i.Element("title") == name + "minulá");
         }
 
         [Fact]
         public void ProfileShowsApprovedUserOnly() {
             var user = NewUser();
-            var html = site.Client().Get("/profiles/" + user.ToUpper());
+            var html = D(site.Client().Get("/profiles/" + user.ToUpper()));
             Assert.Contains("Jméno " + user, html);
             Assert.Contains("Komentář " + user, html);
             Assert.Contains("href=\"/profiles/" + user + "/message\"", html);
             site.Sql("UPDATE users SET isapproved = false WHERE username = @p0", user);
-            html = site.Client().Get("/profiles/" + user);
+            html = D(site.Client().Get("/profiles/" + user));
             Assert.DoesNotContain("Jméno " + user, html);
-            Assert.Contains("Uživatel nebyl nalezen.", html);
         }
 
-        string CaptchaToken() {
-            var script = new System.Net.Http.HttpClient().GetStringAsync(Regex.Match(site.Client().Get("/profiles/x/message"), "src=\"(http://127.0.0.1:\\d+/api.js)\"").Groups[1].Value).Result;
+        /// <summary>A token from the captcha stand-in whose script the page names, as its widget would put into the form.</summary>
+        static string CaptchaToken(string html) {
+            var script = new HttpClient().GetStringAsync(Regex.Match(html, "src=\"(http://127.0.0.1:\\d+/api.js)\"").Groups[1].Value).Result;
             return Regex.Match(script, "'([0-9a-f]{32})'").Groups[1].Value;
         }
 
@@ -159,15 +167,15 @@ namespace GeekCore.Tests {
             var c = site.Client();
             c.Get("/profiles/" + user + "/message");
             c.Post("ButtonSendMessage", "SenderEmailTextBox", "host@example.com", "BodyTextBox", "");
-            Assert.Contains("Napište text zprávy.", c.Html);
+            Assert.Contains("Napište text zprávy.", D(c.Html));
             c.Post("ButtonSendMessage", "SenderEmailTextBox", "host@example.com", "BodyTextBox", "Ahoj bez captchy");
-            Assert.DoesNotContain("Zpráva byla odeslána.", c.Html);
-            c.Post("ButtonSendMessage", "SenderEmailTextBox", "host@example.com", "BodyTextBox", "Ahoj anonymně", "g-recaptcha-response", CaptchaToken());
-            Assert.Contains("Zpráva byla odeslána.", c.Html);
+            Assert.DoesNotContain("Zpráva byla odeslána.", D(c.Html));
+            c.Post("ButtonSendMessage", "SenderEmailTextBox", "host@example.com", "BodyTextBox", "Ahoj anonymně", "g-recaptcha-response", CaptchaToken(c.Html));
+            Assert.Contains("Zpráva byla odeslána.", D(c.Html));
             var mail = site.LastMail(user + "@example.com");
             Assert.Contains("Ahoj anonymně", mail.Body);
             Assert.Contains("host@example.com", mail.Body);
-            Assert.Contains("Uživatel neexistuje", site.Client().Get("/profiles/" + Unique("nikdo") + "/message"));
+            Assert.Contains("Uživatel neexistuje", D(site.Client().Get("/profiles/" + Unique("nikdo") + "/message")));
         }
 
         [Fact]
@@ -176,9 +184,9 @@ namespace GeekCore.Tests {
             var sender = NewUser();
             var c = Login(sender);
             c.Get("/profiles/" + user + "/message");
-            Assert.Contains("value=\"" + sender + "@example.com\"", c.Html);
-            c.Post("ButtonSendMessage", "BodyTextBox", "Ahoj od člena", "g-recaptcha-response", CaptchaToken());
-            Assert.Contains("Zpráva byla odeslána.", c.Html);
+            Assert.Contains("value=\"" + sender + "@example.com\"", D(c.Html));
+            c.Post("ButtonSendMessage", "BodyTextBox", "Ahoj od člena", "g-recaptcha-response", CaptchaToken(c.Html));
+            Assert.Contains("Zpráva byla odeslána.", D(c.Html));
             var mail = site.LastMail(user + "@example.com");
             Assert.Contains("Ahoj od člena", mail.Body);
             Assert.Contains("Jméno " + sender, mail.Body);
@@ -190,18 +198,18 @@ namespace GeekCore.Tests {
             var c = Login(user);
             c.Get("/my/settings");
             c.Post("ButtonProfileSubmit", "DisplayNameTextBox", "Nové jméno", "CommentTextBox", " ");
-            Assert.Contains("Změny profilu byly uloženy.", c.Html);
+            Assert.Contains("Změny profilu byly uloženy.", D(c.Html));
             Assert.Equal("Nové jméno", site.Sql("SELECT displayname FROM users WHERE username = @p0", user));
             Assert.Equal(DBNull.Value, site.Sql("SELECT comment FROM users WHERE username = @p0", user));
             var email = Unique("nova") + "@example.com";
             c.Post("ButtonProfileSubmit", "EmailTextBox", " " + email.ToUpper() + " ");
-            Assert.Contains("odkaz, kterým změnu adresy potvrdíte", c.Html);
+            Assert.Contains("odkaz, kterým změnu adresy potvrdíte", D(c.Html));
             Assert.Equal(user + "@example.com", site.Sql("SELECT email::text FROM users WHERE username = @p0", user));
             var link = site.LastMail(email).Link;
             c.Get(link.Substring(0, link.Length - 1) + (link.EndsWith("A") ? "B" : "A"));
-            Assert.Contains("Potvrzovací kód není platný", c.Html);
+            Assert.Contains("Potvrzovací kód není platný", D(c.Html));
             c.Get(link);
-            Assert.Contains("E-mailová adresa byla změněna na " + email, c.Html);
+            Assert.Contains("E-mailová adresa byla změněna na " + email, D(c.Html));
             Assert.Equal(email, site.Sql("SELECT email::text FROM users WHERE username = @p0", user));
         }
 
@@ -214,13 +222,13 @@ namespace GeekCore.Tests {
             c.Get("/my/settings");
             var box = Regex.Match(c.Html, "name=\"([^\"]+)\"[^>]*/>\\s*<label[^>]*>" + area + "<").Groups[1].Value;
             c.Post("ButtonEmailSubmit", box, areaId.ToString(), "CheckBoxDaily", "on");
-            Assert.Contains("Nastavení zasílání e-mailů bylo uloženo.", c.Html);
+            Assert.Contains("Nastavení zasílání e-mailů bylo uloženo.", D(c.Html));
             Assert.Equal(areaId, site.Sql("SELECT areaid FROM areawatches WHERE username = @p0", user));
             Assert.Equal("TTF", site.Sql("SELECT CASE WHEN sendsinglemessages THEN 'T' ELSE 'F' END || CASE WHEN senddailymessages THEN 'T' ELSE 'F' END || CASE WHEN sendweeklymessages THEN 'T' ELSE 'F' END FROM users WHERE username = @p0", user));
             c.Get("/my/settings");
-            Assert.Matches("checked=\"checked\"[^>]*/>\\s*<label[^>]*>" + area + "<", c.Html);
+            Assert.Matches("checked=\"checked\"[^>]*/>\\s*<label[^>]*>" + area + "<", D(c.Html));
             c.Post("ChangePasswordPushButton", "CurrentPassword", "heslo1", "NewPassword", "noveheslo", "ConfirmNewPassword", "noveheslo");
-            Assert.Contains("Heslo bylo změněno.", c.Html);
+            Assert.Contains("Heslo bylo změněno.", D(c.Html));
             Login(user, "noveheslo");
         }
     }

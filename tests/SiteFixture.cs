@@ -96,7 +96,7 @@ namespace GeekCore.Tests {
         public string Post(string button, params string[] fields) {
             var form = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"[^>]*>(.*?)</form>", RegexOptions.Singleline);
             var values = new List<KeyValuePair<string, string>>();
-            foreach (Match m in Regex.Matches(form.Groups[2].Value, @"<(input|textarea|select)\b([^>]*)>(.*?</(textarea|select)>)?", RegexOptions.Singleline)) {
+            foreach (Match m in Regex.Matches(form.Groups[2].Value, @"<(input|textarea|select)\b([^>]*)>((?<=<(?:textarea|select)\b[^>]*>).*?</(textarea|select)>)?", RegexOptions.Singleline)) {
                 string name = Attr(m.Groups[2].Value, "name"), type = Attr(m.Groups[2].Value, "type") ?? "text";
                 if (name == null || type == "submit" || type == "image" || ((type == "checkbox" || type == "radio") && !m.Groups[2].Value.Contains("checked"))) continue;
                 var value = m.Groups[1].Value == "input" ? Attr(m.Groups[2].Value, "value") ?? (type == "checkbox" ? "on" : "")

@@ -1,6 +1,6 @@
 <%@ Page Title="Akce" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" Inherits="Soldato.Nemesis.Events.WebCore.Pages.EventDetail" %>
 <asp:Content ContentPlaceHolderID="MainCPH" runat="server">
-    <asp:FormView ID="FormViewEvent" runat="server" DataSourceID="EntityDataSourceEvent" DataKeyNames="EventId" OnItemCommand="FormViewEvent_ItemCommand" RenderOuterTable="false">
+    <asp:FormView ID="FormViewEvent" runat="server" DataSourceID="EntityDataSourceEvent" DataKeyNames="EventId" OnItemCommand="FormViewEvent_ItemCommand">
         <ItemTemplate>
             <h1><%# Server.HtmlEncode((string)Eval("Name")) %></h1>
             <dl>
@@ -26,7 +26,6 @@
             </asp:PlaceHolder>
             <p><a href="<%# ResolveUrl("~/events/" + Eval("EventId") + "/event.ics") %>">Přidat do kalendáře (iCalendar)</a></p>
         </ItemTemplate>
-        <EmptyDataTemplate><p>Akce nebyla nalezena.</p></EmptyDataTemplate>
     </asp:FormView>
     <asp:EntityDataSource ID="EntityDataSourceEvent" runat="server" ConnectionString="name=NemesisEventsEntities"
         DefaultContainerName="NemesisEventsEntities" EntitySetName="Events" Include="Venue.Area, UsersRegistered" Where="it.EventId = @id">

@@ -14,7 +14,7 @@
                 <asp:TextBox ID="BodyTextBox" runat="server" TextMode="MultiLine" Rows="10" Columns="60" />
                 <asp:RequiredFieldValidator runat="server" ControlToValidate="BodyTextBox" Display="Dynamic" Text="Napište text zprávy." />
             </p>
-            <soldato:ReCaptchaImage ID="ReCaptcha" runat="server" />
+            <soldato:ReCaptchaImage ID="ReCaptcha" runat="server" Display="Dynamic" Text="Potvrďte, že nejste robot." />
             <p><asp:Button ID="ButtonSendMessage" runat="server" Text="Odeslat zprávu" OnClick="ButtonSendMessage_Click" /></p>
         </asp:View>
         <asp:View ID="ViewMessage" runat="server">
