@@ -52,8 +52,10 @@ namespace GeekCore.Tests {
         public void EventListAndDetailShowTheEvent() {
             var name = Unique("Akce");
             var id = NewEvent(name, 3);
+            NewEvent(name + "později", 6);
             var list = D(site.Client().Get("/events"));
             Assert.Contains("<a href=\"/events/" + id + "\">" + name + "</a>", list);
+            Assert.InRange(list.IndexOf(">" + name + "později<"), 0, list.IndexOf(">" + name + "<"));
             Assert.Contains("Místo " + name, list);
             var c = site.Client();
             c.Get("/events/" + id);
