@@ -18,19 +18,31 @@ namespace GeekCore.Tests {
     /// The site started the README way (./start.sh, once, unless something answers on PORT or 8080),
     /// its mail pickup folder and SQL on its database. Tests in the "Site" collection receive it.
     /// </summary>
-    public class SiteFixture {
+    public class SiteFixture : IDisposable {
         public static readonly string Root = FindRoot(AppDomain.CurrentDomain.BaseDirectory);
         public readonly string BaseUrl = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("PORT") ?? "8080");
         public readonly string MailDir = Path.Combine(Root, ".run", "mail");
         const string Db = "Host=127.0.0.1;Port=5432;Database=geekcore;Username=geekcore;Password=geekcore";
 
+        readonly bool started;
+
         public SiteFixture() {
             if (new SiteClient(BaseUrl).TryGet("/") != 0) return;
             Directory.CreateDirectory(Path.Combine(Root, ".run"));
-            var psi = new ProcessStartInfo("bash", "-c \"./start.sh > .run/start.log 2>&1\"") { WorkingDirectory = Root, UseShellExecute = false };
+            if (Bash("./start.sh > .run/start.log 2>&1") != 0) throw new Exception("start.sh failed:\n" + File.ReadAllText(Path.Combine(Root, ".run", "start.log")));
+            started = true;
+        }
+
+        /// <summary>Stops the site and the captcha stand-in if this fixture started them.</summary>
+        public void Dispose() {
+            if (started) Bash("./serve.sh stop " + BaseUrl.Substring(BaseUrl.LastIndexOf(':') + 1) + "; kill $(cat .run/captcha.pid)");
+        }
+
+        static int Bash(string command) {
+            var psi = new ProcessStartInfo("bash", "-c \"" + command + "\"") { WorkingDirectory = Root, UseShellExecute = false };
             using (var p = Process.Start(psi)) {
                 p.WaitForExit();
-                if (p.ExitCode != 0) throw new Exception("start.sh failed:\n" + File.ReadAllText(Path.Combine(Root, ".run", "start.log")));
+                return p.ExitCode;
             }
         }
 
