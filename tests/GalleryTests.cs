@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -13,13 +11,8 @@ namespace GeekCore.Tests {
     /// Runs the repository's serve.sh (serve.sh ROOT PORT, serve.sh stop PORT).
     /// </summary>
     public static class ServeSh {
-        public static readonly string Repo = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
-
         public static void Run(string args) {
-            using (var p = Process.Start(new ProcessStartInfo("bash", "./serve.sh " + args) { WorkingDirectory = Repo, UseShellExecute = false })) {
-                p.WaitForExit();
-                if (p.ExitCode != 0) throw new InvalidOperationException("serve.sh " + args + " failed");
-            }
+            if (SiteFixture.Bash("./serve.sh " + args) != 0) throw new InvalidOperationException("serve.sh " + args + " failed");
         }
     }
 

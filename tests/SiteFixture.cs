@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -7,7 +8,9 @@ using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Web.Security;
 using Npgsql;
+using Soldato.Nemesis.Events.WebCore.Security;
 using Xunit;
 
 namespace GeekCore.Tests {
@@ -38,7 +41,7 @@ namespace GeekCore.Tests {
             if (started) Bash("./serve.sh stop " + BaseUrl.Substring(BaseUrl.LastIndexOf(':') + 1) + "; kill $(cat .run/captcha.pid)");
         }
 
-        static int Bash(string command) {
+        public static int Bash(string command) {
             var psi = new ProcessStartInfo("bash", "-c \"" + command + "\"") { WorkingDirectory = Root, UseShellExecute = false };
             using (var p = Process.Start(psi)) {
                 p.WaitForExit();
@@ -64,6 +67,54 @@ namespace GeekCore.Tests {
             }
         }
 
+        public string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
+
+        public static MembershipProvider Provider() {
+            var provider = new NemesisEventsMembershipProvider();
+            provider.Initialize("NemesisEventsMembershipProvider", new NameValueCollection { { "minRequiredPasswordLength", "6" } });
+            return provider;
+        }
+
+        /// <summary>
+        /// A new user made by the membership provider, with password heslo1, the given flags, comment "Komentář {name}"
+        /// and display name displayName with {0} for the name; returns the (lowercase) name.
+        /// </summary>
+        public string NewUser(string prefix, bool admin = false, bool organizer = false, bool commercial = false, bool single = true, bool approved = true, string displayName = "Jméno {0}") {
+            var name = Unique(prefix).ToLower();
+            MembershipCreateStatus status;
+            Provider().CreateUser(name, "heslo1", name + "@example.com", null, null, true, null, out status);
+            Assert.Equal(MembershipCreateStatus.Success, status);
+            Sql("UPDATE users SET displayname = @p1, comment = @p2, isadministrator = @p3, isorganizer = @p4, iscommercial = @p5, sendsinglemessages = @p6, isapproved = @p7 WHERE username = @p0::citext",
+                name, string.Format(displayName, name), "Komentář " + name, admin, organizer, commercial, single, approved);
+            return name;
+        }
+
+        /// <summary>A client signed in through /login.</summary>
+        public SiteClient SignIn(string name, string password = "heslo1") {
+            var c = Client();
+            c.Get("/login");
+            c.Post("LoginButton", "UserName", name, "Password", password);
+            Assert.Contains("Přihlášen: " + name, c.Text);
+            return c;
+        }
+
+        /// <summary>A new area with one venue, named as the area unless named; returns the venue id.</summary>
+        public int NewVenue(string area, string venue = null) {
+            return (int)Sql("WITH a AS (INSERT INTO areas (name) VALUES (@p0) RETURNING areaid) INSERT INTO venues (name, areaid) SELECT @p1, areaid FROM a RETURNING venueid", area, venue ?? area);
+        }
+
+        /// <summary>
+        /// An event beginning at begin (a DateTime or timestamp text), with registration used and allowed unless told otherwise,
+        /// owned by a new user and in a new area "Oblast {name}" and venue "Místo {name}" unless given; returns its id.
+        /// </summary>
+        public int NewEvent(string name, object begin, string owner = null, int? venue = null, int fee = 0, bool allowRegistration = true) {
+            return (int)Sql("INSERT INTO events (name, datebegin, description, organizer, ownerusername, useregistration, allowregistration, venueid, admissionfee) VALUES (@p0, @p1::timestamp, 'Popis **akce**', 'Pořadatel', @p2, true, @p3, @p4, @p5) RETURNING eventid",
+                name, begin, owner ?? NewUser("own"), allowRegistration, venue ?? NewVenue("Oblast " + name, "Místo " + name), fee);
+        }
+
+        /// <summary>The page's text, HTML decoded, as a new visitor gets it.</summary>
+        public string VisitorText(string url) { return WebUtility.HtmlDecode(Client().Get(url)); }
+
         static string FindRoot(string dir) {
             while (!File.Exists(Path.Combine(dir, "start.sh"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
             return dir;
@@ -71,12 +122,12 @@ namespace GeekCore.Tests {
     }
 
     public class Mail {
-        public string To, Body;
+        public string To, Body, Raw;
 
         public static Mail Parse(string eml) {
             var parts = eml.Replace("\r\n", "\n").Split(new[] { "\n\n" }, 2, StringSplitOptions.None);
             var base64 = parts[0].Contains("Content-Transfer-Encoding: base64");
-            return new Mail { To = Regex.Match(parts[0], "^To: (.*)$", RegexOptions.Multiline).Groups[1].Value, Body = base64 ? Encoding.UTF8.GetString(Convert.FromBase64String(parts[1])) : parts[1] };
+            return new Mail { Raw = eml, To = Regex.Match(parts[0], "^To: (.*)$", RegexOptions.Multiline).Groups[1].Value, Body = base64 ? Encoding.UTF8.GetString(Convert.FromBase64String(parts[1])) : parts[1] };
         }
 
         /// <summary>The first link in the body.</summary>
@@ -93,6 +144,9 @@ namespace GeekCore.Tests {
         public string Html = "";
         public Uri Url;
         public HttpStatusCode Status;
+
+        /// <summary>The page, HTML decoded.</summary>
+        public string Text { get { return WebUtility.HtmlDecode(Html); } }
 
         public SiteClient(string baseUrl) {
             http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(baseUrl) };

@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Specialized;
-using System.Net;
 using System.Web.Security;
-using Soldato.Nemesis.Events.WebCore.Security;
 using Xunit;
 
 namespace GeekCore.Tests {
@@ -11,8 +8,6 @@ namespace GeekCore.Tests {
     public class SiteTests {
         readonly SiteFixture site;
         public SiteTests(SiteFixture site) { this.site = site; }
-
-        static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
 
         /// <summary>Registers name (display name Pepa) with password heslo1; the client ends signed in.</summary>
         SiteClient Register(string name, string email) {
@@ -28,11 +23,10 @@ namespace GeekCore.Tests {
 
         [Fact]
         public void HomePageListsUpcomingEventsInTheMasterPage() {
-            var owner = Unique("owner");
-            site.Sql("INSERT INTO users VALUES (@p0, '\\x00', '\\x00', @p1, NULL, true, now(), NULL, NULL, now(), 'O', false, true, false, true, false, false)", owner, owner + "@example.com");
-            var venue = site.Sql("WITH a AS (INSERT INTO areas (name) VALUES ('Praha') RETURNING areaid) INSERT INTO venues (name, areaid) SELECT 'Kavárna', areaid FROM a RETURNING venueid");
-            site.Sql("INSERT INTO events (name, datebegin, ownerusername, useregistration, allowregistration, venueid, admissionfee) VALUES (@p0, now() + interval '2 days', @p2, true, true, @p3, 0), (@p1, now() - interval '2 days', @p2, true, true, @p3, 0)", owner + " budoucí", owner + " minulá", owner, venue);
-            var html = WebUtility.HtmlDecode(site.Client().Get("/"));
+            var owner = site.Unique("owner");
+            site.NewEvent(owner + " budoucí", DateTime.Now.AddDays(2));
+            site.NewEvent(owner + " minulá", DateTime.Now.AddDays(-2));
+            var html = site.VisitorText("/");
             Assert.Contains(owner + " budoucí", html);
             Assert.DoesNotContain(owner + " minulá", html);
             Assert.Contains("<title>\n\tGeekCore - kalendář", html.Replace("\r", ""));
@@ -44,7 +38,7 @@ namespace GeekCore.Tests {
 
         [Fact]
         public void RegistrationCreatesTheAccountAndSignsIn() {
-            var name = Unique("Reg");
+            var name = site.Unique("Reg");
             var c = Register(name, name + "@example.com");
             Assert.Contains("Přihlášen: " + name.ToLower(), c.Html);
             Assert.Contains("href=\"/my\"", c.Html);
@@ -53,13 +47,13 @@ namespace GeekCore.Tests {
 
         [Fact]
         public void RegistrationShowsItsErrors() {
-            var name = Unique("dup");
+            var name = site.Unique("dup");
             Register(name, name + "@example.com");
             var c = site.Client();
             c.Get("/reg");
             c.Post("ButtonSubmitStep1", "EmailTextBox", name.ToUpper() + "@EXAMPLE.COM");
             Assert.Contains("už patří uživateli " + name, c.Html);
-            var email = Unique("other") + "@example.com";
+            var email = site.Unique("other") + "@example.com";
             c.Get("/reg");
             c.Post("ButtonSubmitStep1", "EmailTextBox", email);
             c.Get(site.LastMail(email).Link + "x");
@@ -75,7 +69,7 @@ namespace GeekCore.Tests {
 
         [Fact]
         public void LogoutAndLogin() {
-            var name = Unique("log");
+            var name = site.Unique("log");
             var c = Register(name, name + "@example.com");
             c.Get("/logout");
             Assert.Contains("Přihlásit se", c.Html);
@@ -93,7 +87,7 @@ namespace GeekCore.Tests {
         [InlineData(false)]
         [InlineData(true)]
         public void PasswordResetByNameOrEmail(bool byEmail) {
-            var name = Unique("pw");
+            var name = site.Unique("pw");
             Register(name, name + "@example.com");
             var c = site.Client();
             c.Get("/reset");
@@ -105,7 +99,7 @@ namespace GeekCore.Tests {
             Assert.Contains("Přihlášen: " + name, c.Html);
             c.Get(link);
             Assert.Contains("není platný nebo už byl použit", c.Html);
-            Assert.True(Provider().ValidateUser(name, "noveheslo"));
+            Assert.True(SiteFixture.Provider().ValidateUser(name, "noveheslo"));
         }
 
         [Fact]
@@ -118,16 +112,10 @@ namespace GeekCore.Tests {
             Assert.Contains("Uživatel nikdo nebyl nalezen.", c.Html);
         }
 
-        static MembershipProvider Provider() {
-            var provider = new NemesisEventsMembershipProvider();
-            provider.Initialize("NemesisEventsMembershipProvider", new NameValueCollection { { "minRequiredPasswordLength", "6" } });
-            return provider;
-        }
-
         [Fact]
         public void MembershipProviderRules() {
-            var name = Unique("Prov");
-            var membership = Provider();
+            var name = site.Unique("Prov");
+            var membership = SiteFixture.Provider();
             MembershipCreateStatus status;
             Func<string, string, string, MembershipCreateStatus> create = (n, p, e) => { membership.CreateUser(n, p, e, null, null, true, null, out status); return status; };
             Assert.Equal(MembershipCreateStatus.Success, create(name, "heslo1", name + "@example.com"));

@@ -16,12 +16,12 @@ namespace GeekCore.Tests {
         readonly Process standIn;
 
         public SoldatoWebSite() {
-            string site = Path.Combine(ServeSh.Repo, "tests/WebSite");
+            string site = Path.Combine(SiteFixture.Root, "tests/WebSite");
             Directory.CreateDirectory(Path.Combine(site, "bin"));
             File.Copy(typeof(Hash).Assembly.Location, Path.Combine(site, "bin/Soldato.Web.dll"), true);
             ServeSh.Run("tests/WebSite 8083");
             standIn = Process.Start(new ProcessStartInfo("mono", "stubs/ReCaptcha/bin/Debug/net48/ReCaptchaStandIn.exe 8084 test-secret") {
-                WorkingDirectory = ServeSh.Repo, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+                WorkingDirectory = SiteFixture.Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             standIn.StandardOutput.ReadLine();
         }
 

@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Specialized;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Web.Security;
-using Soldato.Nemesis.Events.WebCore.Security;
 using Soldato.Sewen;
 using Xunit;
 
@@ -14,8 +11,6 @@ namespace GeekCore.Tests {
         readonly SiteFixture site;
         public WikiTests(SiteFixture site) { this.site = site; }
 
-        static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
-
         /// <summary>Stores a page version as the page store would, dated a moment ago.</summary>
         void StorePage(string title, string body) {
             site.Sql("INSERT INTO pages VALUES (@p0, @p1, NULL, '127.0.0.1', @p2, @p3, NULL)", SewenPage.GetSlug(title), DateTime.Now.AddSeconds(-1), title, body);
@@ -23,15 +18,8 @@ namespace GeekCore.Tests {
 
         [Fact]
         public void AdministratorCreatesEditsAndOpensAnOldVersion() {
-            var name = Unique("wiki");
-            var membership = new NemesisEventsMembershipProvider();
-            membership.Initialize("NemesisEventsMembershipProvider", new NameValueCollection());
-            MembershipCreateStatus status;
-            membership.CreateUser(name, "heslo1", name + "@example.com", null, null, true, null, out status);
-            site.Sql("UPDATE users SET isadministrator = true WHERE username = @p0::citext", name);
-            var c = site.Client();
-            c.Get("/login");
-            c.Post("LoginButton", "UserName", name, "Password", "heslo1");
+            var name = site.NewUser("wiki", admin: true);
+            var c = site.SignIn(name);
 
             var title = "Stránka " + name;
             var slug = SewenPage.GetSlug(title);
@@ -62,11 +50,9 @@ namespace GeekCore.Tests {
 
         [Fact]
         public void VisitorSeesThePageWithItsLinksResolved() {
-            var user = Unique("wl");
-            site.Sql("INSERT INTO users VALUES (@p0, '\\x00', '\\x00', @p1, NULL, true, now(), NULL, NULL, now(), 'Jméno Wiki', false, false, false, true, false, false)", user, user + "@example.com");
-            var venue = site.Sql("WITH a AS (INSERT INTO areas (name) VALUES ('Wiki') RETURNING areaid) INSERT INTO venues (name, areaid) SELECT 'Sál', areaid FROM a RETURNING venueid");
-            var evt = site.Sql("INSERT INTO events (name, datebegin, ownerusername, useregistration, allowregistration, venueid, admissionfee) VALUES ('Wiki sraz', now(), @p0, true, true, @p1, 0) RETURNING eventid", user, venue);
-            var title = Unique("Odkazy ");
+            var user = site.NewUser("wl", displayName: "Jméno Wiki");
+            var evt = site.NewEvent("Wiki sraz", DateTime.Now, user, site.NewVenue("Wiki", "Sál"));
+            var title = site.Unique("Odkazy ");
             StorePage(title, "[Jinam|Jiná stránka] [user:" + user + "] [event:" + evt + "] [user:nikdo" + user + "] [event:2000000000] {[user:" + user + "]}");
 
             var c = site.Client();
@@ -78,13 +64,13 @@ namespace GeekCore.Tests {
             Assert.Contains("{[user:" + user + "]}", c.Html);
             Assert.DoesNotContain("/admin/wiki/edit/", c.Html);
 
-            c.Get("/wiki/" + Unique("nic"));
+            c.Get("/wiki/" + site.Unique("nic"));
             Assert.Contains("Požadovaná stránka neexistuje.", c.Html);
         }
 
         [Fact]
         public void WikiShowsTheFaqPage() {
-            var body = Unique("Odpovedi ");
+            var body = site.Unique("Odpovedi ");
             StorePage("FAQ", body);
             Assert.Contains(body, site.Client().Get("/wiki"));
         }
