@@ -104,6 +104,15 @@ namespace GeekCore.Tests {
         }
 
         [Fact]
+        public void EventFormSavedUnchangedKeepsItsDescription() {
+            var id = site.NewEvent(site.Unique("Beze změny "), "2030-04-01 10:00");
+            var c = site.SignIn(site.NewUser("adm", admin: true));
+            c.Get("/admin/events/" + id);
+            c.Post("ButtonUpdate");
+            Assert.Equal("Popis **akce**", site.Sql("SELECT description FROM events WHERE eventid = @p0", id));
+        }
+
+        [Fact]
         public void AdministratorChangesUserFlags() {
             var user = site.NewUser("usr");
             var roles = new NemesisEventsRoleProvider();

@@ -1,7 +1,14 @@
 using System;
+using System.Collections;
+using System.Configuration;
 using System.Data.Objects;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Web.Security;
+using System.Web.UI;
 using Soldato.Nemesis.Events.Data;
+using Soldato.Web.UI.WebControls;
 using Xunit;
 
 namespace GeekCore.Tests {
@@ -55,6 +62,22 @@ namespace GeekCore.Tests {
                 var organizers = (from u in db.Users where u.IsOrganizer orderby u.UserName select u.UserName).ToArray();
                 Assert.Contains(tag + "Org", organizers);
                 Assert.DoesNotContain(tag + "Adm", organizers);
+            }
+        }
+
+        [Fact]
+        public void RolesDataSourceCountsTheUsersOfEachRole() {
+            // Outside a site Mono's Roles reads machine.config alone: it is handed tests/App.config's roleManager section
+            // (the site's role provider, as in Web.config), read once SewenTests has put the client configuration back.
+            RuntimeHelpers.RunClassConstructor(typeof(SewenTests).TypeHandle);
+            typeof(Roles).GetField("config", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, ConfigurationManager.GetSection("system.web/roleManager"));
+            using (var db = new NemesisEventsEntities()) {
+                NewUser(db, "Org", organizer: true);
+                db.SaveChanges();
+                IEnumerable rows = null;
+                ((IDataSource)new RolesDataSource()).GetView(null).Select(DataSourceSelectArguments.Empty, r => rows = r);
+                Assert.Equal(new[] { "organizers " + db.Users.Count(u => u.IsOrganizer), "administrators " + db.Users.Count(u => u.IsAdministrator), "commercial " + db.Users.Count(u => u.IsCommercial) },
+                    rows.Cast<Role>().Select(r => r.RoleName + " " + r.UserCount));
             }
         }
 

@@ -49,6 +49,16 @@ namespace GeekCore.Tests {
         }
 
         [Fact]
+        public void PageSavedWithAngleBracketsShowsThemEncoded() {
+            var c = site.SignIn(site.NewUser("wiki", admin: true));
+            var title = site.Unique("Generika ");
+            c.Get("/admin/wiki/new");
+            c.Post("SaveButton", "TitleTextBox", title, "BodyTextBox", "List<T>");
+            Assert.Equal("/wiki/" + SewenPage.GetSlug(title), c.Url.AbsolutePath);
+            Assert.Contains("List&lt;T&gt;", c.Html);
+        }
+
+        [Fact]
         public void VisitorSeesThePageWithItsLinksResolved() {
             var user = site.NewUser("wl", displayName: "Jméno Wiki");
             var evt = site.NewEvent("Wiki sraz", DateTime.Now, user, site.NewVenue("Wiki", "Sál"));

@@ -1,7 +1,7 @@
 // Stands in for System.Web.UI.WebControls.EntityDataSource from .NET's System.Web.Entity.dll,
 // which Mono does not ship: a declarative data source over an Entity Framework 4 ObjectContext.
 // Only the members the site's markup uses: ConnectionString, DefaultContainerName, EntitySetName,
-// Where with WhereParameters, OrderBy, Include, EnableInsert/EnableUpdate/EnableDelete.
+// Where with WhereParameters, OrderBy, Include, EnableInsert/EnableUpdate.
 using System.Collections;
 using System.ComponentModel;
 using System.Web.UI;
@@ -46,8 +46,6 @@ namespace System.Web.UI.WebControls {
         public bool EnableInsert { get; set; }
 
         public bool EnableUpdate { get; set; }
-
-        public bool EnableDelete { get; set; }
 
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [MergableProperty(false)]

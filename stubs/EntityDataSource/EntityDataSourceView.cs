@@ -28,8 +28,6 @@ namespace System.Web.UI.WebControls {
 
         public override bool CanUpdate => this.owner.EnableUpdate;
 
-        public override bool CanDelete => this.owner.EnableDelete;
-
         internal void RaiseChanged() {
             this.OnDataSourceViewChanged(EventArgs.Empty);
         }
@@ -81,13 +79,6 @@ namespace System.Web.UI.WebControls {
             this.EnsureContext();
             var entity = this.context.GetObjectByKey(this.KeyOf(keys, values));
             this.SetValues(entity, values, false);
-            return this.context.SaveChanges();
-        }
-
-        protected override int ExecuteDelete(IDictionary keys, IDictionary oldValues) {
-            if (!this.CanDelete) throw new NotSupportedException("Delete is not enabled on " + this.owner.ID + ".");
-            this.EnsureContext();
-            this.context.DeleteObject(this.context.GetObjectByKey(this.KeyOf(keys, oldValues)));
             return this.context.SaveChanges();
         }
 

@@ -1,4 +1,4 @@
-<%@ Page Title="Akce" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Admin.EventDetail" %>
+<%@ Page Title="Akce" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" ValidateRequest="false" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Admin.EventDetail" %>
 <asp:Content ContentPlaceHolderID="MainCPH" runat="server">
     <p><a href="<%= ResolveUrl("~/admin/events") %>">Zpět na seznam akcí</a></p>
     <asp:FormView ID="FormViewEvent" runat="server" DataSourceID="EntityDataSourceEvent" DataKeyNames="EventId" DefaultMode="Edit" RenderOuterTable="false">
@@ -39,7 +39,8 @@
             </p>
             <p>
                 <asp:Label runat="server" AssociatedControlID="DescriptionTextBox" Text="Popis:" /><br />
-                <asp:TextBox ID="DescriptionTextBox" runat="server" TextMode="MultiLine" Rows="10" Columns="60" Text='<%# Bind("Description") %>' />
+                <%-- A plain textarea: Mono's multi-line TextBox indents its text with a tab, which a browser sends back as part of the text. --%>
+                <textarea id="DescriptionTextBox" runat="server" value='<%# Bind("Description") %>' rows="10" cols="60" />
             </p>
             <p><asp:Button ID="ButtonUpdate" runat="server" CommandName="Update" Text="Uložit" /></p>
         </EditItemTemplate>

@@ -16,7 +16,8 @@
             </p>
             <p>
                 <asp:Label runat="server" AssociatedControlID="CommentTextBox" Text="Komentář:" /><br />
-                <asp:TextBox ID="CommentTextBox" runat="server" TextMode="MultiLine" Rows="5" Columns="60" Text='<%# Bind("Comment") %>' />
+                <%-- A plain textarea: Mono's multi-line TextBox indents its text with a tab, which a browser sends back as part of the text. --%>
+                <textarea id="CommentTextBox" runat="server" value='<%# Bind("Comment") %>' rows="5" cols="60" />
             </p>
             <p>
                 <asp:CheckBox ID="IsApprovedCheckBox" runat="server" Text="Schválen" Checked='<%# Bind("IsApproved") %>' /><br />

@@ -1,4 +1,4 @@
-<%@ Page Title="Nová akce" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Org.EventNew" %>
+<%@ Page Title="Nová akce" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" ValidateRequest="false" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Org.EventNew" %>
 <asp:Content ContentPlaceHolderID="MainCPH" runat="server">
     <h1>Nová akce</h1>
     <asp:MultiView ID="MultiViewPage" runat="server" ActiveViewIndex="0">

@@ -1,4 +1,4 @@
-<%@ Page Title="Úprava stránky" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Sewen.PageEdit" %>
+<%@ Page Title="Úprava stránky" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" ValidateRequest="false" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Sewen.PageEdit" %>
 <asp:Content ContentPlaceHolderID="MainCPH" runat="server">
     <h1>Úprava stránky</h1>
     <asp:FormView ID="PageFormView" runat="server" DataSourceID="PageObjectDataSource" DefaultMode="Edit" RenderOuterTable="false" OnItemUpdated="PageFormView_ItemUpdated">

@@ -1,4 +1,4 @@
-<%@ Page Title="Nová stránka" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Sewen.PageNew" %>
+<%@ Page Title="Nová stránka" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" ValidateRequest="false" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Sewen.PageNew" %>
 <asp:Content ContentPlaceHolderID="MainCPH" runat="server">
     <h1>Nová stránka</h1>
     <asp:FormView ID="PageFormView" runat="server" DataSourceID="PageObjectDataSource" DefaultMode="Insert" RenderOuterTable="false" OnItemInserted="PageFormView_ItemInserted">

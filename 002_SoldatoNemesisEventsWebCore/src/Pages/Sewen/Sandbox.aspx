@@ -1,4 +1,4 @@
-<%@ Page Title="Pískoviště" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Sewen.Sandbox" %>
+<%@ Page Title="Pískoviště" Language="C#" MasterPageFile="~/Pages/Site.Master" AutoEventWireup="true" ValidateRequest="false" Inherits="Soldato.Nemesis.Events.WebCore.Pages.Sewen.Sandbox" %>
 <asp:Content ContentPlaceHolderID="MainCPH" runat="server">
     <h1>Pískoviště</h1>
     <p>Zde si můžete vyzkoušet wiki syntaxi; nic se neukládá.</p>
