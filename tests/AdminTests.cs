@@ -62,6 +62,11 @@ namespace GeekCore.Tests {
             Assert.Contains("Sejdeme se jinde.", mail.Body);
             Assert.Contains("Reply-To: " + org + "@example.com", mail.Raw);
             Assert.Null(site.LastMail(other + "@example.com"));
+            // Another organizer's event is not mailed from its page
+            var stranger = site.SignIn(site.NewUser("org", organizer: true));
+            stranger.Get("/org/events/" + id);
+            stranger.Post("ButtonSendMailing", "SubjectTextBox", "Cizí", "BodyTextBox", "Cizí zpráva.");
+            Assert.DoesNotContain("Cizí zpráva.", site.LastMail(registered + "@example.com").Body);
         }
 
         [Fact]

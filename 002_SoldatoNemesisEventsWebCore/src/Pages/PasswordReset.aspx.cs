@@ -67,11 +67,11 @@ namespace Soldato.Nemesis.Events.WebCore.Pages {
         }
 
         /// <summary>
-        /// Relies on Page_Load having set user from the route on this same postback.
+        /// Acts only where Page_Load set user from the route and verified its code on this same postback.
         /// </summary>
         protected void ButtonSubmitStep3_Click(object sender, EventArgs e) {
             // Validate
-            if (!this.IsValid) return;
+            if (!this.IsValid || null == this.user || this.MultiViewPage.GetActiveView() != this.ViewStep3) return;
 
             // Reset password
             var forgottenPassword = this.user.ResetPassword();

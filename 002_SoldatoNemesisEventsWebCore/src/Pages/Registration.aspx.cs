@@ -78,8 +78,8 @@ namespace Soldato.Nemesis.Events.WebCore.Pages {
         }
 
         protected void ButtonSubmitStep3_Click(object sender, EventArgs e) {
-            // Validate
-            if (!this.IsValid) return;
+            // Validate; the form counts only where Page_Load verified the link on this postback
+            if (!this.IsValid || this.MultiViewPage.GetActiveView() != this.ViewStep3) return;
 
             // Add user
             MembershipCreateStatus status;

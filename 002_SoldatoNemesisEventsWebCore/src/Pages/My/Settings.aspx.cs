@@ -117,7 +117,7 @@ namespace Soldato.Nemesis.Events.WebCore.Pages.My {
                 // The new address is trimmed and lower-cased before comparison, so differences in
                 // case or surrounding spaces alone send no confirmation. The stored address is
                 // changed only when the link is confirmed.
-                if (!user.Email.Equals(newEmail)) {
+                if (!user.Email.Equals(newEmail, StringComparison.OrdinalIgnoreCase)) {
                     // Prepare data for e-mail template
                     string code = System.Web.Security.Membership.GetUser().CreateEmailChangeCode(newEmail);
                     UriBuilder validationUrl = new UriBuilder(Request.ApplicationBaseUri());

@@ -19,7 +19,7 @@ namespace Soldato.Nemesis.Events.WebCore.Pages.Org {
             if (!IsValid) return;
             using (var dc = new NemesisEventsEntities()) {
                 var eventId = int.Parse(RouteData.Values["id"] as string);
-                var event1 = dc.Events.Single(x => x.EventId == eventId);
+                var event1 = dc.Events.Single(x => x.EventId == eventId && x.OwnerUserName == User.Identity.Name.ToLower());
                 var ub = new UriBuilder(Request.ApplicationBaseUri()) { Path = string.Format("/events/{0}", event1.EventId) };
 
                 var recipients = event1.UsersRegistered.Select(x => new MailAddress(x.Email, x.DisplayName));
