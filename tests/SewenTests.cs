@@ -65,6 +65,12 @@ namespace GeekCore.Tests {
             Assert.Equal(new[] { "Druhá verze", "První verze" }, versions.Select(p => p.Body));
             // The history pages address a version by its time to the millisecond
             Assert.Equal("založení", PageStoreManager.LoadPage(Title, versions[1].Version.ToString("yyyyMMddHHmmssfff")).Comment);
+            // A version read back loads that version on a server not in UTC too
+            var tz = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Europe/Prague");
+            TimeZoneInfo.ClearCachedData();
+            try { Assert.Equal("založení", PageStoreManager.LoadPage(Title, versions[1].Version).Comment); }
+            finally { Environment.SetEnvironmentVariable("TZ", tz); TimeZoneInfo.ClearCachedData(); }
 
             foreach (var (hit, miss, mode) in new[] {
                 ("sewen ZK", "stránka", StringSearchMode.StartsWith),

@@ -227,20 +227,21 @@ namespace Soldato.Sewen.PageStore {
         /// <summary>
         /// Lazy: the caller must consume this while the reader is still open.
         /// </summary>
-        static IEnumerable<SewenPage> GetPagesFromReader(DbDataReader r) {
+        IEnumerable<SewenPage> GetPagesFromReader(DbDataReader r) {
             while (r.Read()) {
                 yield return GetPageFromReader(r);
             }
         }
 
-        static SewenPage GetPageFromReader(DbDataReader r) {
+        SewenPage GetPageFromReader(DbDataReader r) {
             return new SewenPage {
                 Body = r["Body"] as string,
                 Comment = r["Comment"] as string,
                 IpAddress = r["IpAddress"] as string,
                 Title = r["Title"] as string,
                 UserName = r["UserName"] as string,
-                Version = (DateTime)r["Version"]
+                // Stored in the configured kind, so passing it back to LoadPage converts nothing
+                Version = DateTime.SpecifyKind((DateTime)r["Version"], this.VersionTimeKind)
             };
         }
 
