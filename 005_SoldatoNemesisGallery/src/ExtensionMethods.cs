@@ -63,6 +63,7 @@ namespace Soldato.Nemesis.Gallery {
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             g.DrawImage(originalImage, 0, 0, realMaxSize.Width, realMaxSize.Height);
+            g.Dispose();
             return newImage;
         }
 
@@ -83,7 +84,7 @@ namespace Soldato.Nemesis.Gallery {
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             // The whole canvas is filled first, so the bands left by the aspect fit show the
             // background colour.
-            g.FillRectangle(new SolidBrush(backgroundColor), 0, 0, newSize.Width, newSize.Height);
+            using (var brush = new SolidBrush(backgroundColor)) g.FillRectangle(brush, 0, 0, newSize.Width, newSize.Height);
             Size realMaxSize = GetRealMaxSize(originalImage.Size, newSize);
 
             Point drawPoint = new Point(0, 0);
@@ -106,6 +107,7 @@ namespace Soldato.Nemesis.Gallery {
                     break;
             }
             g.DrawImage(originalImage, new Rectangle(drawPoint, realMaxSize));
+            g.Dispose();
             return newImage;
         }
 

@@ -107,7 +107,7 @@ namespace Soldato.Nemesis.Gallery {
             // Drops the ".html" suffix so the virtual path points at the picture itself.
             doc.DocumentElement.SetAttribute("virtualPath", virtualRequestPath.Substring(0, virtualRequestPath.Length - 5));
             doc.DocumentElement.SetAttribute("physicalPath", fileName);
-            var folderNameElement = doc.DocumentElement.AppendChildElementWithValue("folder", Path.GetFileNameWithoutExtension(file.DirectoryName).Replace('_', ' '));
+            var folderNameElement = doc.DocumentElement.AppendChildElementWithValue("folder", Path.GetFileName(file.DirectoryName).Replace('_', ' '));
             folderNameElement.SetAttribute("isRoot", XmlConvert.ToString(isRootFolder));
             doc.DocumentElement.AppendChildElementWithValue("title", Path.GetFileNameWithoutExtension(file.FullName).Replace('_', ' '));
             doc.DocumentElement.AppendChildElementWithValue("creationTime", file.CreationTime.ToString("o"));
@@ -117,7 +117,7 @@ namespace Soldato.Nemesis.Gallery {
             string[] siblings = Directory.GetFiles(file.DirectoryName, "*.jpg");
             // Position is the file's index in the directory listing; prevName and nextName are
             // added only where a neighbour exists.
-            int currentPosition = Array.IndexOf<string>(siblings, file.FullName);
+            int currentPosition = Array.FindIndex(siblings, s => s.Equals(file.FullName, StringComparison.OrdinalIgnoreCase));
             var positionElement = doc.DocumentElement.AppendChild(doc.CreateElement("position")) as XmlElement;
             positionElement.SetAttribute("current", (currentPosition + 1).ToString());
             positionElement.SetAttribute("max", siblings.Count().ToString());
