@@ -41,7 +41,7 @@ namespace Soldato.Web {
 				default:
 					throw new ArgumentException("Unsupported hash method.", "method");
 			}
-			data = ha.ComputeHash(data);
+			using (ha) data = ha.ComputeHash(data);
 			return Convert.ToUrlSafeBase64String(data);
 		}
 
