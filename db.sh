@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts this machine's PostgreSQL 15 and, when missing, creates the geekcore role and database
-# and loads 001's schema. Existing data is kept.
+# and loads the data model's schema. Existing data is kept.
 set -eu
 cd "$(dirname "$0")"
 pg_lsclusters -h | grep -q '^15 *main' || pg_createcluster 15 main >/dev/null
@@ -11,5 +11,5 @@ sql() { su postgres -c "psql -qtAX $*"; }
 if [ "$(sql "-c \"SELECT 1 FROM pg_database WHERE datname = 'geekcore'\"")" != 1 ]; then
   sql "-c 'CREATE DATABASE geekcore OWNER geekcore'"
   sql "-d geekcore -c 'CREATE EXTENSION IF NOT EXISTS citext'"
-  PGPASSWORD=geekcore psql -qX -v ON_ERROR_STOP=1 -h 127.0.0.1 -U geekcore -d geekcore -f 001_SoldatoNemesisEventsData/schema.sql
+  PGPASSWORD=geekcore psql -qX -v ON_ERROR_STOP=1 -h 127.0.0.1 -U geekcore -d geekcore -f Soldato.Nemesis.Events.Data/schema.sql
 fi

@@ -21,8 +21,8 @@ namespace GeekCore.Tests {
     /// </summary>
     public class GalleryExample : IDisposable {
         public GalleryExample() {
-            ServeSh.Run("005_SoldatoNemesisGallery/example 8081");
-            ServeSh.Run("005_SoldatoNemesisGallery/example-disabled 8082");
+            ServeSh.Run("Soldato.Nemesis.Gallery/example 8081");
+            ServeSh.Run("Soldato.Nemesis.Gallery/example-disabled 8082");
         }
 
         public void Dispose() {
