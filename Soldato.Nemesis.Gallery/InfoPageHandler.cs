@@ -96,11 +96,11 @@ namespace Soldato.Nemesis.Gallery {
             doc.AppendChild(doc.CreateElement("file"));
             FileInfo file = new FileInfo(fileName);
 
-            var AppRootFolder = HttpContext.Current.Request.PhysicalApplicationPath.TrimEnd('\\', '/');
+            var appRootFolder = HttpContext.Current.Request.PhysicalApplicationPath.TrimEnd('\\', '/');
             var virtualRequestPath = HttpContext.Current.Request.AppRelativeCurrentExecutionFilePath;
             // Marks a picture whose folder is the application root, compared case-insensitively
             // with any trailing separator removed.
-            var isRootFolder = AppRootFolder.Equals(file.DirectoryName.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase);
+            var isRootFolder = appRootFolder.Equals(file.DirectoryName.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase);
             
             // Add basic file info
             doc.DocumentElement.SetAttribute("name", file.Name);

@@ -120,16 +120,16 @@ namespace GeekCore.Tests {
 
                 // Org/EventList: OwnerUserName compared with the lowercased signed-in name
                 string owner = (tag + "Owner").ToLower();
-                var q1 = (from evt in db.Events
+                var nextEvents = (from evt in db.Events
                           where evt.OwnerUserName == owner && evt.DateBegin > DateTime.Now
                           orderby evt.DateBegin
                           select new { evt.EventId, evt.Name, evt.DateBegin, VenueName = evt.Venue.Name, RegCount = evt.UsersRegistered.Count() }).ToList();
-                Assert.Equal(new[] { 0, 1, 1 }, q1.Select(x => x.RegCount));
-                Assert.Equal(new[] { tag + " other", tag + " sooner", tag + " later" }, q1.Select(x => x.Name));
+                Assert.Equal(new[] { 0, 1, 1 }, nextEvents.Select(x => x.RegCount));
+                Assert.Equal(new[] { tag + " other", tag + " sooner", tag + " later" }, nextEvents.Select(x => x.Name));
                 Assert.Single(from evt in db.Events where evt.OwnerUserName == owner && evt.DateBegin <= DateTime.Now orderby evt.DateBegin descending select evt.EventId);
 
                 // WikiMarkup and IcsHandler lookups
-                int id = q1[0].EventId;
+                int id = nextEvents[0].EventId;
                 Assert.Equal(tag + " venue", db.Events.FirstOrDefault(x => x.EventId == id).Venue.Name);
                 Assert.Equal(id, db.Events.SingleOrDefault(x => x.EventId.Equals(id)).EventId);
                 Assert.Null(db.Events.SingleOrDefault(x => x.EventId.Equals(-1)));
@@ -150,18 +150,18 @@ namespace GeekCore.Tests {
                 db.SaveChanges();
             }
             using (var db = new NemesisEventsEntities()) {
-                var data = (from x1 in db.Events
-                            where x1.AdmissionFee != 0
-                            group x1 by new { x1.DateBegin.Year, x1.DateBegin.Month } into g1
-                            orderby g1.Key.Year descending, g1.Key.Month descending
+                var data = (from paidEvent in db.Events
+                            where paidEvent.AdmissionFee != 0
+                            group paidEvent by new { paidEvent.DateBegin.Year, paidEvent.DateBegin.Month } into month
+                            orderby month.Key.Year descending, month.Key.Month descending
                             select new {
-                                Year = g1.Key.Year,
-                                Month = g1.Key.Month,
-                                EventCount = g1.Count(),
-                                AdmissionFeeSum = g1.Sum(x => x.AdmissionFee),
-                                Users = from e2 in g1
-                                        group e2 by e2.OwnerUser into g2
-                                        select new { g2.Key.UserName, g2.Key.DisplayName, EventCount = g2.Count(), AdmissionFeeSum = g2.Sum(x => x.AdmissionFee) }
+                                Year = month.Key.Year,
+                                Month = month.Key.Month,
+                                EventCount = month.Count(),
+                                AdmissionFeeSum = month.Sum(x => x.AdmissionFee),
+                                Users = from monthEvent in month
+                                        group monthEvent by monthEvent.OwnerUser into owner
+                                        select new { owner.Key.UserName, owner.Key.DisplayName, EventCount = owner.Count(), AdmissionFeeSum = owner.Sum(x => x.AdmissionFee) }
                             }).ToList();
                 Assert.Equal(data.Select(x => x.Year * 12 + x.Month).OrderByDescending(x => x), data.Select(x => x.Year * 12 + x.Month));
                 var march = data.Single(x => x.Year == 2091 && x.Month == 3);

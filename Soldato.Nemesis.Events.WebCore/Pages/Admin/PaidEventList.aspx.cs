@@ -19,28 +19,28 @@ namespace Soldato.Nemesis.Events.WebCore.Pages.Admin {
             using (var db = new NemesisEventsEntities()) {
 
                 // Get all paid events
-                var data = from x1 in db.Events
-                        where x1.AdmissionFee != 0
-                        group x1 by new { x1.DateBegin.Year, x1.DateBegin.Month }
-                            into g1
-                            orderby g1.Key.Year descending, g1.Key.Month descending
+                var data = from paidEvent in db.Events
+                        where paidEvent.AdmissionFee != 0
+                        group paidEvent by new { paidEvent.DateBegin.Year, paidEvent.DateBegin.Month }
+                            into month
+                            orderby month.Key.Year descending, month.Key.Month descending
                             select new {
                                 // Months are grouped by DateBegin only, so an event spanning two
                                 // months counts wholly in the month it starts.
-                                Year = g1.Key.Year,
-                                Month = g1.Key.Month,
-                                EventCount = g1.Count(),
-                                AdmissionFeeSum = g1.Sum(x => x.AdmissionFee),
-                                Users = from e2 in g1
-                                        group e2 by e2.OwnerUser into g2
+                                Year = month.Key.Year,
+                                Month = month.Key.Month,
+                                EventCount = month.Count(),
+                                AdmissionFeeSum = month.Sum(x => x.AdmissionFee),
+                                Users = from monthEvent in month
+                                        group monthEvent by monthEvent.OwnerUser into owner
                                         select new {
                                             // Organizers are grouped by the owner entity, so two
                                             // owners sharing a display name still get separate
                                             // rows.
-                                            g2.Key.UserName,
-                                            g2.Key.DisplayName,
-                                            EventCount = g2.Count(),
-                                            AdmissionFeeSum = g2.Sum(x => x.AdmissionFee)
+                                            owner.Key.UserName,
+                                            owner.Key.DisplayName,
+                                            EventCount = owner.Count(),
+                                            AdmissionFeeSum = owner.Sum(x => x.AdmissionFee)
                                         }
                             };
                 // The query is lazy and runs during DataBind, so binding must stay inside the

@@ -19,19 +19,19 @@ namespace Soldato.Nemesis.Events.WebCore.Pages.Org {
             if (!IsValid) return;
             using (var dc = new NemesisEventsEntities()) {
                 var eventId = int.Parse(RouteData.Values["id"] as string);
-                var event1 = dc.Events.Single(x => x.EventId == eventId && x.OwnerUserName == User.Identity.Name.ToLower());
-                var ub = new UriBuilder(Request.ApplicationBaseUri()) { Path = string.Format("/events/{0}", event1.EventId) };
+                var evt = dc.Events.Single(x => x.EventId == eventId && x.OwnerUserName == User.Identity.Name.ToLower());
+                var eventUrl = new UriBuilder(Request.ApplicationBaseUri()) { Path = string.Format("/events/{0}", evt.EventId) };
 
-                var recipients = event1.UsersRegistered.Select(x => new MailAddress(x.Email, x.DisplayName));
+                var recipients = evt.UsersRegistered.Select(x => new MailAddress(x.Email, x.DisplayName));
                 Mailer.SendTemplatedMessages(
-                    new MailAddress(event1.OwnerUser.Email, event1.OwnerUser.DisplayName),
+                    new MailAddress(evt.OwnerUser.Email, evt.OwnerUser.DisplayName),
                     recipients, 
                     "EventMailing", 
                     SubjectTextBox.Text,
-                    event1.Name,
-                    event1.DateBegin,
+                    evt.Name,
+                    evt.DateBegin,
                     BodyTextBox.Text,
-                    ub);
+                    eventUrl);
             }
             Response.RedirectToRoute("OrgEventList");
         }

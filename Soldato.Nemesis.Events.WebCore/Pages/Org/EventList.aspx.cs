@@ -17,7 +17,7 @@ namespace Soldato.Nemesis.Events.WebCore.Pages.Org {
         protected void Page_Load(object sender, EventArgs e) {
             using (var dc = new NemesisEventsEntities()) {
                 // Query events data - for next events
-                var q1 = (
+                var nextEvents = (
                         from evt in dc.Events
                         where evt.OwnerUserName == User.Identity.Name.ToLower() && evt.DateBegin > DateTime.Now
                         orderby evt.DateBegin
@@ -30,11 +30,11 @@ namespace Soldato.Nemesis.Events.WebCore.Pages.Org {
                         }
                     );
                 // Bind data to list view
-                this.ListViewNextEvents.DataSource = q1;
+                this.ListViewNextEvents.DataSource = nextEvents;
                 this.ListViewNextEvents.DataBind();
 
                 // Query events data - for previous events
-                var q2 = (
+                var prevEvents = (
                         from evt in dc.Events
                         where evt.OwnerUserName == User.Identity.Name.ToLower() && evt.DateBegin <= DateTime.Now
                         orderby evt.DateBegin descending
@@ -47,7 +47,7 @@ namespace Soldato.Nemesis.Events.WebCore.Pages.Org {
                         }
                     );
                 // Bind data to list view
-                this.ListViewPrevEvents.DataSource = q2;
+                this.ListViewPrevEvents.DataSource = prevEvents;
                 this.ListViewPrevEvents.DataBind();
             }
         }

@@ -57,8 +57,8 @@ namespace Soldato.Nemesis.Events.WebCore.Pages.Org {
                 dc.SaveChanges();
 
                 // Display view with event link
-                var ub = new UriBuilder(Request.ApplicationBaseUri()) { Path = string.Format("/events/{0}", item.EventId) };
-                this.HyperLinkEventInfo.Text = ub.ToString();
+                var eventUrl = new UriBuilder(Request.ApplicationBaseUri()) { Path = string.Format("/events/{0}", item.EventId) };
+                this.HyperLinkEventInfo.Text = eventUrl.ToString();
                 this.HyperLinkEventInfo.NavigateUrl = this.HyperLinkEventInfo.Text;
                 this.MultiViewPage.SetActiveView(this.ViewResult);
 
@@ -70,7 +70,7 @@ namespace Soldato.Nemesis.Events.WebCore.Pages.Org {
                     item.Name,
                     item.DateBegin,
                     item.Venue.Name,
-                    ub,
+                    eventUrl,
                     item.Description,
                     new UriBuilder(Request.ApplicationBaseUri()) { Path = "/my/settings", Fragment="email" });
                 this.LiteralEmailStats.Visible = true;

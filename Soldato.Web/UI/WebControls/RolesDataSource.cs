@@ -42,17 +42,17 @@ namespace Soldato.Web.UI.WebControls {
                 // Throws if the caller asks for paging, sorting or a row count this view does not
                 // offer.
                 arguments.RaiseUnsupportedCapabilitiesError(this);
-                string[] sRoles = Roles.GetAllRoles();
-                Role[] aRoles = new Role[sRoles.Length];
+                string[] roleNames = Roles.GetAllRoles();
+                Role[] roles = new Role[roleNames.Length];
                 // Makes one GetUsersInRole call per role, so the cost grows with the number of
                 // roles.
-                for (int x = 0; x < sRoles.Length; x++) {
-                    aRoles[x] = new Role {
-                        RoleName = sRoles[x],
-                        UserCount = Roles.GetUsersInRole(sRoles[x]).Length
+                for (int x = 0; x < roleNames.Length; x++) {
+                    roles[x] = new Role {
+                        RoleName = roleNames[x],
+                        UserCount = Roles.GetUsersInRole(roleNames[x]).Length
                     };
                 }
-                return aRoles;
+                return roles;
             }
         }
     }
