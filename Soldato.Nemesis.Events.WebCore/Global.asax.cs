@@ -104,10 +104,7 @@ namespace Soldato.Nemesis.Events.WebCore {
         /// midnight. For example, Build 10 and Revision 1800 give 11 January 2000 at 01:00:00.
         /// </summary>
         static DateTime VersionToBuildDate(Version version) {
-            DateTime result; // destination
-            DateTime date = new DateTime(2000, 1, 1);
-            date = date.AddDays(version.Build);
-            result = date.AddSeconds(version.Revision * 2);
+            DateTime result = new DateTime(2000, 1, 1).AddDays(version.Build).AddSeconds(version.Revision * 2);
 
             // Check if date is in daylight saving time
             if (TimeZone.IsDaylightSavingTime(result, TimeZone.CurrentTimeZone.GetDaylightChanges(result.Year))) result = result.AddHours(1);
@@ -120,9 +117,9 @@ namespace Soldato.Nemesis.Events.WebCore {
 
         class VersionRouteConstraint : IRouteConstraint {
             public bool Match(HttpContextBase httpContext, Route route, string parameterName, RouteValueDictionary values, RouteDirection routeDirection) {
-                var vs = values[parameterName] as string;
-                DateTime ts;
-                return DateTime.TryParseExact(vs, "yyyyMMddHHmmssfff", null, System.Globalization.DateTimeStyles.AssumeLocal, out ts);
+                var versionString = values[parameterName] as string;
+                DateTime version;
+                return DateTime.TryParseExact(versionString, "yyyyMMddHHmmssfff", null, System.Globalization.DateTimeStyles.AssumeLocal, out version);
             }
         }
     }

@@ -44,7 +44,7 @@ namespace Soldato.Nemesis.Events.WebCore.Controls {
         internal class InternalLinkRenderer : Renderer {
             private static string ERROR_FORMAT = "<strike>{0}<span class=\"ui-icon ui-icon-alert\"></span></strike>";
             private static string LINK_FORMAT = "<a href=\"{0}\" title=\"{2}\">{1}</a>";
-            protected override ICollection<string> ScopeNames { get { return new[] { "InternalLink" }; } }
+            protected override ICollection<string> ScopeNames { get { return new[] { InternalLinkMacro.SCOPE_NAME }; } }
             protected override string PerformExpand(string scopeName, string input, Func<string, string> htmlEncode, Func<string, string> attributeEncode) {
 
                 var linkType = input.Substring(0, input.IndexOf(':')).ToLower();

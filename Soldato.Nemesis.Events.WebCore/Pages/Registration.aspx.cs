@@ -84,7 +84,7 @@ namespace Soldato.Nemesis.Events.WebCore.Pages {
             // Add user
             MembershipCreateStatus status;
             // The email comes from the verified link, so the account is approved at once.
-            var user = Membership.CreateUser(this.UserNameTextBox.Text, this.PasswordTextBox.Text, this.RouteData.Values["email"] as string, (string)null, (string)null, true, out status);
+            var user = Membership.CreateUser(this.UserNameTextBox.Text, this.PasswordTextBox.Text, this.RouteData.Values["email"] as string, null, null, true, out status);
             if (status == MembershipCreateStatus.Success) {
                 using (var context = new NemesisEventsEntities()) {
                     // Get ID of recently inserted user

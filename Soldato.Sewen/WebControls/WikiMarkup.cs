@@ -68,7 +68,7 @@ namespace Soldato.Sewen.WebControls {
         internal class WikiLinkRenderer : Renderer {
             private static string LINK_FORMAT = "<a href=\"{0}\">{1}</a>";
             public Func<string, string> ResolveWikiLink { get; set; }
-            protected override ICollection<string> ScopeNames { get { return new[] { "WikiLink" }; } }
+            protected override ICollection<string> ScopeNames { get { return new[] { WikiLinkMacro.SCOPE_NAME }; } }
             protected override string PerformExpand(string scopeName, string input, Func<string, string> htmlEncode, Func<string, string> attributeEncode) {
                 var parts = input.Split(new[] { '|' }, 2);
                 string caption;
