@@ -60,7 +60,7 @@ CREATE TABLE areawatches (
     PRIMARY KEY (areaid, username)
 );
 
--- Sewen page store (003)
+-- Sewen page store (Soldato.Sewen)
 -- One row per saved page version; Version keeps milliseconds, as in the version strings of the history pages.
 -- Title is citext so title searches ignore case, as on the original's case-insensitive collation.
 CREATE TABLE Pages (

@@ -12,7 +12,7 @@ using Soldato.Web.UI.WebControls;
 using Xunit;
 
 namespace GeekCore.Tests {
-    // The query forms of 002's pages, handlers and role provider, run through NemesisEventsEntities against
+    // The query forms of the site's pages, handlers and role provider, run through NemesisEventsEntities against
     // the local PostgreSQL. Each test makes its own rows, named with a unique tag, and deletes them after.
     public class DataTests : IDisposable {
         readonly string tag = "Dt" + Guid.NewGuid().ToString("N").Substring(0, 8);
