@@ -118,8 +118,8 @@ namespace Soldato.Nemesis.Gallery {
         /// </summary>
         private static Size GetRealMaxSize(SizeF originalSize, SizeF maxSize) {
 
-            SizeF resizeRatio = new SizeF(maxSize.Width * 1.0F / originalSize.Width,
-                maxSize.Height * 1.0F / originalSize.Height);
+            SizeF resizeRatio = new SizeF(maxSize.Width / originalSize.Width,
+                maxSize.Height / originalSize.Height);
             float realRatio = resizeRatio.Width < resizeRatio.Height ? resizeRatio.Width :
                 resizeRatio.Height;
 

@@ -54,7 +54,7 @@ namespace Soldato.Nemesis.Gallery {
             Size size = new Size(selectedThumbnail.Width, selectedThumbnail.Height);
 
             // Generate thumbnail
-            if ((selectedThumbnail.BackgroundColor == Color.Transparent)) {
+            if (selectedThumbnail.BackgroundColor == Color.Transparent) {
                 using (Image i = Image.FromFile(fileName))
                     using (Image tn = i.Resize(size)) {
                         tn.Save(context.Response.OutputStream, ImageFormat.Jpeg);
